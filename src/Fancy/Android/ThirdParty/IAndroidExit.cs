@@ -1,0 +1,7 @@
+namespace Fancy.Android.ThirdParty
+{
+    public interface IAndroidExit
+    {
+        void HandleUpdate();
+    }
+}
