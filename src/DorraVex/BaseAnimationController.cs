@@ -30,7 +30,7 @@ namespace DorraVex
             OnInStart();
         }
 
-        public virtual void Out(GameObject nextPanel)
+        public virtual void Out(GameObject nextPanel = null)
         {
             if (outStartAction != null) outStartAction.Invoke();
             OnOutStart(nextPanel);

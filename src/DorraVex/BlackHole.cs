@@ -1,7 +1,6 @@
 using Fancy;
 using System.Collections.Generic;
 using UnityEngine;
-using EnemyList = Fancy.ScriptableObjectArchitecture.RuntimeSet<DorraVex.EnemyController>;
 
 namespace DorraVex
 {

@@ -334,7 +334,7 @@ namespace DorraVex
                     // The enemySizeValues and enemySizeCounts arrays are paired by index and must
                     // have equal lengths.
                     _shuffleQueueEnemySize.Add(
-                       item: _gameplay.enemySizeValues[i],
+                       element: _gameplay.enemySizeValues[i],
                        count: _gameplay.enemySizeCounts[i]);
                 }
             }
@@ -346,7 +346,7 @@ namespace DorraVex
                 for (int i = 0; i < _gameplay.enemyValueMultipliers.Length; ++i)
                 {
                     _shuffleQueueEnemyValueMultipliers.Add(
-                        item: _gameplay.enemyValueMultipliers[i],
+                        element: _gameplay.enemyValueMultipliers[i],
                         count: _gameplay.enemyValueMultiplierCounts[i]);
                 }
             }

@@ -207,7 +207,7 @@ namespace DorraVex
 
                 switch (ad.result)
                 {
-                    case AdResult.Successful:
+                    case AdResult.Finished:
                         AdsHistory.instance.videoAdsTotal++;
                         AdsHistory.instance.Save();
                         Balance(LevelGemBar.instance.GetGemNumber() * 2, 8);

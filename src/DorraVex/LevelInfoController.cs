@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Fancy;
 using Fancy.Ads;
-using Fancy.Route;
 
 namespace DorraVex
 {

@@ -48,11 +48,11 @@ namespace DorraVex {
         }
 
         public void OnDoubleBonusButtonClick () {
-            // Completed doubles the payout; Skipped collects the normal amount; any other result
+            // Finished doubles the payout; Skipped collects the normal amount; any other result
             // keeps the panel open with an error message so the player can choose again.
             AdsCenter.ShowAd (AdType.RewardVideo, delegate (AbstractAd ad) {
                 AdResult result = ad.result;
-                if (result == AdResult.Completed) {
+                if (result == AdResult.Finished) {
                     // Doubles in place, so 150 becomes 300 and the collect animation receives the
                     // doubled amount.
                     _gemEarned += _gemEarned;

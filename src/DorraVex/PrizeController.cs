@@ -71,7 +71,7 @@ namespace DorraVex {
 
             _state = State_E.PlayAds;
             AdsCenter.ShowAd (AdType.RewardVideo, delegate (AbstractAd ad) {
-                if (ad.result == AdResult.Completed) {
+                if (ad.result == AdResult.Finished) {
                     StartPrizeAnimation ();
                     AdsHistory.instance.videoAdsTotal++;
                     AdsHistory.instance.Save ();

@@ -107,7 +107,7 @@ namespace DorraVex {
             // The state is set to End first so this runs once even though the callback fires only
             // once.
             _state = State.End;
-            if (_adObject.result == AdResult.Completed) {
+            if (_adObject.result == AdResult.Finished) {
                 _uISecondChanceEvent.Raise ();
                 GetComponent<BaseAnimationController> ().Out (_levelInfoPanel);
                 AdsHistory.instance.videoAdsTotal++;

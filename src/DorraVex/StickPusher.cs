@@ -46,7 +46,7 @@ namespace DorraVex
         private void OnEnable()
         {
             // Re-enabling must not show the bar unless an effect is running.
-            if (_state == State.Inactive)
+            if (_state == State_E.Waiting)
             {
                 return;
             }

@@ -435,7 +435,7 @@ namespace DorraVex
                 fireRateAdsButton.gameObject.SetActive(false);
                 // Only a completed reward video grants the upgrade; no gems are spent and
                 // CheckButtonStates is not rerun.
-                if (ad.result == Fancy.Ads.AbstractAd.AdResult.Completed)
+                if (ad.result == Fancy.Ads.AdResult.Finished)
                 {
                     ++WeaponProfile.instance.fireRateLevel;
                     WeaponProfile.instance.Save();
@@ -454,7 +454,7 @@ namespace DorraVex
             {
                 firePowerButton.gameObject.SetActive(true);
                 firePowerAdsButton.gameObject.SetActive(false);
-                if (ad.result == Fancy.Ads.AbstractAd.AdResult.Completed)
+                if (ad.result == Fancy.Ads.AdResult.Finished)
                 {
                     ++WeaponProfile.instance.firePowerLevel;
                     WeaponProfile.instance.Save();
@@ -473,7 +473,7 @@ namespace DorraVex
             {
                 gemButton.gameObject.SetActive(true);
                 gemAdsButton.gameObject.SetActive(false);
-                if (ad.result == Fancy.Ads.AbstractAd.AdResult.Completed)
+                if (ad.result == Fancy.Ads.AdResult.Finished)
                 {
                     ++IncomeProfile.instance.gemLevel;
                     IncomeProfile.instance.Save();
@@ -492,7 +492,7 @@ namespace DorraVex
             {
                 offlineIncomeButton.gameObject.SetActive(true);
                 offlineIncomeAdsButton.gameObject.SetActive(false);
-                if (ad.result == Fancy.Ads.AbstractAd.AdResult.Completed)
+                if (ad.result == Fancy.Ads.AdResult.Finished)
                 {
                     ++IncomeProfile.instance.offlineIncomeLevel;
                     IncomeProfile.instance.Save();
@@ -511,7 +511,7 @@ namespace DorraVex
             {
                 _petUpgrade1Button.gameObject.SetActive(true);
                 _petUpgrade1AdsButton.gameObject.SetActive(false);
-                if (ad.result == Fancy.Ads.AbstractAd.AdResult.Completed)
+                if (ad.result == Fancy.Ads.AdResult.Finished)
                 {
                     // The ad does not add a level; it sets the try-max flag, which hides the
                     // upgrade button and shows "Max".
@@ -533,7 +533,7 @@ namespace DorraVex
             {
                 _petUpgrade2Button.gameObject.SetActive(true);
                 _petUpgrade2AdsButton.gameObject.SetActive(false);
-                if (ad.result == Fancy.Ads.AbstractAd.AdResult.Completed)
+                if (ad.result == Fancy.Ads.AdResult.Finished)
                 {
                     PetProfile.instance.GetPetInfoById(PetProfile.instance.activePetId).ability2TryMaxEffect = 1;
                     PetProfile.instance.Save();

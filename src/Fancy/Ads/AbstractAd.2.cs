@@ -13,6 +13,7 @@ namespace Fancy.Ads
 	
 	public enum AdResult
 	{
+		None,
 		Finished,
 		Skipped,
 		Failed
@@ -22,33 +23,19 @@ namespace Fancy.Ads
 	/// Ad lifecycle: Prepare, then Show(handler), which reports exactly one AdResult per path; Hide
 	/// dismisses any view.
 	/// </summary>
-	public abstract class AbstractAd
+	public abstract partial class AbstractAd
 	{
-		public delegate void AdCompleteHandler(AdResult result);
-
 		public bool IsAvailable => !string.IsNullOrEmpty(_adId);
 		
-		protected string _adId;
-		protected AdCompleteHandler _onComplete;
-
-		protected int _errorCode;
-		protected string _error;
-
-		public abstract void Prepare();
-
-		public abstract void Show(AdCompleteHandler onComplete);
-
-		public abstract void Hide();
-		
-		protected abstract void Load();
-		
 		/// <summary>
-		/// The handler runs before the error is logged; an error stored on an earlier attempt is
+		/// Result is stored before the handler runs, so the handler can read it from the ad; the
+		/// handler runs before the error is logged; an error stored on an earlier attempt is
 		/// logged again here.
 		/// </summary>
 		protected void HandleResult(AdResult result)
 		{
-			_onComplete?.Invoke(result);
+			_result = result;
+			_onComplete?.Invoke(this);
 			
 			if (_errorCode != 0 || !string.IsNullOrEmpty(_error))
 			{

@@ -5,7 +5,7 @@
  */
 namespace Fancy.Ads
 {
-    public abstract class AbstractAd
+    public abstract partial class AbstractAd
     {
         /// <summary>
         /// 广告结果
@@ -40,18 +40,5 @@ namespace Fancy.Ads
         /// 加载广告
         /// </summary>
         protected abstract void Load();
-
-        /// <summary>
-        /// Sets result before calling the handler, so the handler can read it from the ad it
-        /// receives; with no handler the result is only stored.
-        /// </summary>
-        protected void HandleResult(AdResult adResult)
-        {
-            _result = adResult;
-            if(_onComplete != null)
-            {
-                _onComplete(this);
-            }
-        }
     }
 }

@@ -14,7 +14,12 @@ namespace Fancy.Ads.ThirdParty
             return false;
         }
 
-        public void Init()
+        public bool IsAdProvided(AdType adType)
+        {
+            return true;
+        }
+
+        public void Init(InitCompleteHandler onComplete)
         {
             _adsServiceInfo = ServiceInfoProvider.LoadAdsServiceInfo();
             if (_adsServiceInfo == null)

@@ -1,0 +1,115 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Player
+{
+    /// <summary>
+    /// Does the host's part: registers the scenes, runs frames and turns typed lines into input.
+    /// </summary>
+    public static class Host
+    {
+        public static bool quit => Engine.quitRequested;
+
+        public static void Boot()
+        {
+            Engine.Reset();
+            SceneManager.Register(0, "Entrance", Scenes.BuildEntrance);
+            SceneManager.Register(2, "Splash", Scenes.BuildSplash);
+            SceneManager.Register(1, "Game", Scenes.BuildGame);
+            SceneManager.LoadScene(0);
+            Engine.Frame();
+        }
+
+        public static void Execute(string line, TextWriter output)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+                return;
+            switch (words[0])
+            {
+                case "wait": Engine.Run(Number(words, 1)); break;
+                case "touch": Input.SetTouch(new Vector2(Number(words, 1), Number(words, 2)), PointerDown()); break;
+                case "release": Input.ClearTouch(); break;
+                case "click": Click(words.Length > 1 ? string.Join(" ", words.Skip(1)) : "", output); break;
+                case "back": Input.PressKey(KeyCode.Escape); Engine.Frame(); break;
+                case "pause": Engine.SendApplicationPause(true); Engine.Frame(); break;
+                case "resume": Engine.SendApplicationPause(false); Engine.Frame(); break;
+                case "screen": PrintScreen(output); break;
+                case "quit": Application.Quit(); break;
+                default: output.WriteLine("unknown command: " + words[0]); break;
+            }
+        }
+
+        private static float Number(string[] words, int index)
+        {
+            return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : 0f;
+        }
+
+        /// <summary>
+        /// A finger landing on the screen presses every active pointer-down handler (the full-screen
+        /// panels that take a tap); it is then over UI and the game does not track it.
+        /// </summary>
+        private static bool PointerDown()
+        {
+            if (Input.touchCount > 0)
+                return false;
+            var handlers = Engine.AllGameObjects.Where(go => go.activeInHierarchy)
+                .SelectMany(go => go.GetComponents<IPointerDownHandler>()).ToList();
+            foreach (var handler in handlers)
+                handler.OnPointerDown(new PointerEventData(EventSystem.current));
+            return handlers.Count > 0;
+        }
+
+        private static void Click(string name, TextWriter output)
+        {
+            var target = GameObject.Find(name);
+            if (target == null)
+            {
+                output.WriteLine("nothing active is named " + name);
+                return;
+            }
+            var button = target.GetComponent<Button>();
+            if (button != null)
+            {
+                if (button.interactable)
+                    button.onClick.Invoke();
+                else
+                    output.WriteLine(name + " is not interactable");
+            }
+            foreach (var handler in target.GetComponents<IPointerDownHandler>())
+                handler.OnPointerDown(new PointerEventData(EventSystem.current));
+            Engine.Frame();
+        }
+
+        /// <summary>
+        /// Prints each active object that shows a text or takes a click, indented by depth.
+        /// </summary>
+        private static void PrintScreen(TextWriter output)
+        {
+            foreach (var root in Engine.AllGameObjects.Where(go => go.transform.parent == null && go.activeSelf))
+                PrintTree(root.transform, 0, output);
+        }
+
+        private static void PrintTree(Transform node, int depth, TextWriter output)
+        {
+            var text = node.GetComponent<Text>();
+            bool button = node.GetComponent<Button>() != null || node.GetComponent<IPointerDownHandler>() != null;
+            if (text != null && !string.IsNullOrEmpty(text.text))
+                output.WriteLine(new string(' ', depth * 2) + node.name + ": " + text.text);
+            else if (button || node.name.EndsWith("Panel"))
+                output.WriteLine(new string(' ', depth * 2) + node.name + (button ? " [click]" : ""));
+            for (int i = 0; i < node.childCount; i++)
+            {
+                var child = node.GetChild(i);
+                if (child.gameObject.activeSelf)
+                    PrintTree(child, depth + 1, output);
+            }
+        }
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+    /// <summary>
+    /// What a scene file holds, done in code: objects, components and their serialized fields. A
+    /// root is built inactive and switched on once wired, so Awake sees its fields as Unity's
+    /// loader leaves them.
+    /// </summary>
+    public static class SceneKit
+    {
+        private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        public static GameObject Obj(string name, Transform parent = null, bool active = true)
+        {
+            var go = new GameObject(name);
+            if (parent != null)
+                go.transform.SetParent(parent, false);
+            go.SetActive(active);
+            return go;
+        }
+
+        public static GameObject Obj(string name, GameObject parent, bool active = true)
+        {
+            return Obj(name, parent == null ? null : parent.transform, active);
+        }
+
+        /// <summary>
+        /// Adds T, sets the given field/value pairs, then fills what is still empty.
+        /// </summary>
+        public static T Add<T>(GameObject go, params object[] fieldValues) where T : Component
+        {
+            var component = go.AddComponent<T>();
+            Set(component, fieldValues);
+            Fill(component);
+            return component;
+        }
+
+        public static T Asset<T>(params object[] fieldValues) where T : ScriptableObject
+        {
+            var asset = ScriptableObject.CreateInstance<T>();
+            Set(asset, fieldValues);
+            return asset;
+        }
+
+        public static void Set(object target, params object[] fieldValues)
+        {
+            for (int i = 0; i + 1 < fieldValues.Length; i += 2)
+            {
+                var field = Find(target.GetType(), (string)fieldValues[i]);
+                if (field == null)
+                    throw new ArgumentException(target.GetType().Name + " has no field " + fieldValues[i]);
+                field.SetValue(target, Convert(fieldValues[i + 1], field.FieldType));
+            }
+        }
+
+        public static object Get(object target, string name)
+        {
+            return Find(target.GetType(), name).GetValue(target);
+        }
+
+        private static FieldInfo Find(Type type, string name)
+        {
+            for (; type != null; type = type.BaseType)
+            {
+                var field = type.GetField(name, Fields);
+                if (field != null)
+                    return field;
+            }
+            return null;
+        }
+
+        private static object Convert(object value, Type type)
+        {
+            if (value is Array array && type.IsArray && !type.IsInstanceOfType(value))
+            {
+                var converted = Array.CreateInstance(type.GetElementType(), array.Length);
+                Array.Copy(array, converted, array.Length);
+                return converted;
+            }
+            if (value is GameObject go && typeof(Component).IsAssignableFrom(type))
+                return go.GetComponent(type);
+            if (value != null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>) && value is IEnumerable items && !type.IsInstanceOfType(value))
+            {
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (var item in items)
+                    list.Add(item);
+                return list;
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// Gives each empty serialized field what a scene's placeholder would hold: a child object
+        /// named after the field for objects and UI parts, a blank asset for art and sound, an empty
+        /// event, list or array. The game's own components are wired by hand, never filled.
+        /// </summary>
+        public static void Fill(object target)
+        {
+            for (var type = target.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(ScriptableObject) && type != typeof(object); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(Fields))
+                {
+                    if (field.IsStatic || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField))))
+                        continue;
+                    if (field.GetValue(target) == null || (field.GetValue(target) is Object o && o == null))
+                    {
+                        object value = Placeholder(target, field);
+                        if (value != null)
+                            field.SetValue(target, value);
+                    }
+                }
+            }
+        }
+
+        private static object Placeholder(object owner, FieldInfo field)
+        {
+            Type type = field.FieldType;
+            string name = field.Name.TrimStart('_');
+            var parent = (owner as Component)?.transform;
+            if (type == typeof(string))
+                return "";
+            if (type.IsArray)
+                return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+                return Activator.CreateInstance(type);
+            if (typeof(UnityEventBase).IsAssignableFrom(type))
+                return Activator.CreateInstance(type);
+            if (type == typeof(GameObject))
+                return parent == null ? null : Obj(name, parent);
+            if (type == typeof(Transform) || type == typeof(RectTransform))
+                return parent == null ? null : Obj(name, parent).transform;
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                bool engineType = type.Namespace != null && type.Namespace.StartsWith("UnityEngine");
+                return engineType && !type.IsAbstract && parent != null ? Obj(name, parent).AddComponent(type) : null;
+            }
+            if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && !typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                var asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = name;
+                return asset;
+            }
+            if (type.IsClass && type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null)
+                return Activator.CreateInstance(type);
+            return null;
+        }
+    }
+}
