@@ -88,11 +88,11 @@ namespace Player
         }
 
         /// <summary>
-        /// Prints each active object that shows a text or takes a click, indented by depth.
+        /// Prints the active UI: each panel, each text and what takes a click, indented by depth.
         /// </summary>
         private static void PrintScreen(TextWriter output)
         {
-            foreach (var root in Engine.AllGameObjects.Where(go => go.transform.parent == null && go.activeSelf))
+            foreach (var root in Engine.AllGameObjects.Where(go => go.transform.parent == null && go.activeSelf && go.transform is RectTransform))
                 PrintTree(root.transform, 0, output);
         }
 
@@ -102,7 +102,7 @@ namespace Player
             bool button = node.GetComponent<Button>() != null || node.GetComponent<IPointerDownHandler>() != null;
             if (text != null && !string.IsNullOrEmpty(text.text))
                 output.WriteLine(new string(' ', depth * 2) + node.name + ": " + text.text);
-            else if (button || node.name.EndsWith("Panel"))
+            else if (button || depth == 1 || node.name.EndsWith("Panel"))
                 output.WriteLine(new string(' ', depth * 2) + node.name + (button ? " [click]" : ""));
             for (int i = 0; i < node.childCount; i++)
             {

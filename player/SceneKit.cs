@@ -21,6 +21,8 @@ namespace Player
             var go = new GameObject(name);
             if (parent != null)
                 go.transform.SetParent(parent, false);
+            if (parent is RectTransform)
+                go.AddComponent<RectTransform>();
             go.SetActive(active);
             return go;
         }
@@ -102,7 +104,7 @@ namespace Player
         /// </summary>
         public static void Fill(object target)
         {
-            for (var type = target.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(ScriptableObject) && type != typeof(object); type = type.BaseType)
+            for (var type = target.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component) && type != typeof(ScriptableObject) && type != typeof(object); type = type.BaseType)
             {
                 foreach (var field in type.GetFields(Fields))
                 {
@@ -118,6 +120,17 @@ namespace Player
             }
         }
 
+        /// <summary>
+        /// UI parts get a RectTransform, as on a canvas.
+        /// </summary>
+        private static Transform Child(string name, Transform parent, Type type)
+        {
+            var child = Obj(name, parent);
+            if (type == typeof(RectTransform) || type.Namespace == "UnityEngine.UI" || type == typeof(CanvasGroup))
+                return child.AddComponent<RectTransform>();
+            return child.transform;
+        }
+
         private static object Placeholder(object owner, FieldInfo field)
         {
             Type type = field.FieldType;
@@ -131,14 +144,20 @@ namespace Player
                 return Activator.CreateInstance(type);
             if (typeof(UnityEventBase).IsAssignableFrom(type))
                 return Activator.CreateInstance(type);
+            if (parent == null)
+                return null;
             if (type == typeof(GameObject))
-                return parent == null ? null : Obj(name, parent);
+                return Child(name, parent, type).gameObject;
             if (type == typeof(Transform) || type == typeof(RectTransform))
-                return parent == null ? null : Obj(name, parent).transform;
+                return Child(name, parent, type);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 bool engineType = type.Namespace != null && type.Namespace.StartsWith("UnityEngine");
-                return engineType && !type.IsAbstract && parent != null ? Obj(name, parent).AddComponent(type) : null;
+                if (!engineType || type.IsAbstract)
+                    return null;
+                var component = Child(name, parent, type).gameObject.AddComponent(type);
+                Fill(component);
+                return component;
             }
             if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && !typeof(ScriptableObject).IsAssignableFrom(type))
             {

@@ -40,8 +40,10 @@ namespace DorraVex
                 _directionX = -Mathf.Sign(position.x);
             }
 
-            float speed = _moveSpeed * GetVelocityMultipler();
-            _rigidbody.velocity = position.y > _stopY ? new Vector2(0, -speed) : new Vector2(_directionX * speed, 0);
+            // It sweeps once down, and makes up any push off _stopY.
+            float directionX = position.y > _stopY + 0.1f ? 0 : _directionX;
+            float directionY = Mathf.Clamp(_stopY - position.y, -1, 1);
+            _rigidbody.velocity = new Vector2(directionX, directionY) * _moveSpeed * GetVelocityMultipler();
         }
     }
 }

@@ -128,7 +128,7 @@ namespace DorraVex
 
         public int currentLevel = 1;
         public int      gamesPlayed;
-        public           HighScoreEntry highScore;
+        public           HighScoreEntry highScore = new HighScoreEntry(0, null, null);
         public HighScoreEntry previousHighScore;
         public HighScoreEntry dailyHighScore;
         public long lastPlayedDateTicks;

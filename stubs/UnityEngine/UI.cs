@@ -43,7 +43,10 @@ namespace UnityEngine.EventSystems
         public static EventSystem current => s_current ? s_current : s_detached ??= new EventSystem();
         void OnEnable() { s_current = this; }
         void OnDisable() { if (s_current == this) s_current = null; }
-        public bool IsPointerOverGameObject(int pointerId) => Input.touchOverUI;
+        // A touch that began on UI stays over it while some object that takes pointer-down is still
+        // shown there; once the panel is gone, the finger is over the game.
+        public bool IsPointerOverGameObject(int pointerId) => Input.touchOverUI &&
+            System.Linq.Enumerable.Any(Engine.AllGameObjects, go => go.activeInHierarchy && go.GetComponent<IPointerDownHandler>() != null);
     }
 }
 
