@@ -47,9 +47,21 @@ namespace Player
 
         private static Button Button(string name, Transform parent, UnityAction onClick)
         {
-            var button = Obj(name, parent).AddComponent<Button>();
+            var go = Obj(name, parent);
+            go.AddComponent<Image>();
+            var button = go.AddComponent<Button>();
             button.onClick.AddListener(onClick);
             return button;
+        }
+
+        /// <summary>
+        /// Makes the object in owner's GameObject field a button that runs onClick.
+        /// </summary>
+        private static void Clickable(object owner, string field, UnityAction onClick)
+        {
+            var go = (GameObject)Get(owner, field);
+            go.AddComponent<Image>();
+            go.AddComponent<Button>().onClick.AddListener(onClick);
         }
 
         private static void On(UnityEvent unityEvent, params UnityAction[] actions)
@@ -139,7 +151,7 @@ namespace Player
             Wall("Left", stage, new Vector3(-5f, 5f, 0f), new Vector2(1f, 30f), "Wall");
             Wall("Right", stage, new Vector3(5f, 5f, 0f), new Vector2(1f, 30f), "Wall");
             Wall("Bottom", stage, new Vector3(0f, -1f, 0f), new Vector2(12f, 1f), "Wall");
-            Wall("Top", stage, new Vector3(0f, 13f, 0f), new Vector2(12f, 1f), "Wall");
+            Wall("Top", stage, new Vector3(0f, 11f, 0f), new Vector2(12f, 1f), "Wall");
             Wall("Recycle", stage, new Vector3(0f, 12f, 0f), new Vector2(12f, 1f), "Recycle");
             var safeZone = Obj("SafeZone", stage);
             var safeTop = Obj("Top", safeZone);
@@ -187,7 +199,7 @@ namespace Player
             var offlineAnimation = Add<SettingAnimationController>(offlinePanel);
             var offline = Add<OfflineIncomeController>(offlinePanel, "_animationController", offlineAnimation, "_collectGemAnimation", collectGems);
             Button("GemEarnedButton", offlinePanel.transform, offline.onGemEarnedButtonClick);
-            Button("DoubleBonusButton", ((GameObject)Get(offline, "_doubleButton")).transform, offline.OnDoubleBonusButtonClick);
+            Clickable(offline, "_doubleButton", offline.OnDoubleBonusButtonClick);
 
             var upgradePanel = Panel("UpgradePanel", canvas);
             var upgradeAnimation = Add<UpgradeAnimationController>(upgradePanel);
@@ -215,8 +227,8 @@ namespace Player
             var gameOver = Add<GameOverController>(gameOverPanel, "_mainMenuController", menu, "_positionAdjuster", Adjuster(gameOverPanel),
                 "_collectGemAnimation", collectGems, "_prizeController", prize, "_uiRestartEvent", restartEvent);
             ((Button)Get(gameOverAnimation, "_normalCollectBtn")).onClick.AddListener(gameOver.OnNormalCollectBtnClick);
-            Button("DoubleEarnButton", ((GameObject)Get(gameOver, "_doubleEarnBtn")).transform, gameOver.OnDoubleCollectBtnClick);
-            Button("PrizeButton", ((GameObject)Get(gameOver, "_prizeStartBtn")).transform, gameOver.OnPrizeButtonCLick);
+            Clickable(gameOver, "_doubleEarnBtn", gameOver.OnDoubleCollectBtnClick);
+            Clickable(gameOver, "_prizeStartBtn", gameOver.OnPrizeButtonCLick);
             ((Slider)Get(gameOver, "_prizeSlider")).transform.SetParent(Obj("PrizeProgress", gameOverPanel).transform, false);
             On(Event(gameOverAnimation, "_scorePanelInFinishEvent"), gameOver.OnLevelProgressAnimationCompleted);
 
@@ -226,14 +238,14 @@ namespace Player
             var resurrectPanel = Panel("ResurrectPanel", canvas);
             var resurrectAnimation = Add<SettingAnimationController>(resurrectPanel);
             var resurrect = Add<ResurrectController>(resurrectPanel, "_gameOverPanel", passPanel, "_uISecondChanceEvent", secondChanceEvent);
-            Button("ResurrectButton", ((GameObject)Get(resurrect, "_entryButton")).transform, resurrect.OnSurrectButtonClick);
+            Clickable(resurrect, "_entryButton", resurrect.OnSurrectButtonClick);
 
             var bossPanel = Obj("BossAppearPanel", canvas);
             var bossAppear = Add<BossAppearAnimationController>(bossPanel);
 
             var levelInfoPanel = Panel("LevelInfoPanel", canvas);
             var levelInfoAnimation = Add<LevelInfoAnimationController>(levelInfoPanel);
-            var levelInfo = Add<LevelInfoController>(levelInfoPanel, "bossAppearAnimCtrler", bossAppear, "_adsResurrectAnimationController", resurrectAnimation,
+            var levelInfo = Add<LevelInfoController>(levelInfoPanel, "fireworkVfxPrefab", Prefab("Firework"), "bossAppearAnimCtrler", bossAppear, "_adsResurrectAnimationController", resurrectAnimation,
                 "_gameOverAnimationController", passAnimation, "_levelInfoAnimationController", levelInfoAnimation, "_petController", petController);
             Set(resurrect, "_levelInfoPanel", levelInfoPanel);
             Button("PauseButton", ((GameObject)Get(levelInfo, "_playingPanel")).transform, levelInfo.OnPause);
@@ -269,7 +281,7 @@ namespace Player
         private static GameObject EnemyPrefab(string name, EnemyList aliveEnemies, bool isBoss = false)
         {
             var go = Prefab(name, "Enemy");
-            Body<CircleCollider2D>(go, false, 1f).radius = 0.5f;
+            Body<CircleCollider2D>(go, false).radius = 0.5f;
             if (isBoss)
             {
                 Add<BossController>(go);

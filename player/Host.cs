@@ -88,27 +88,37 @@ namespace Player
         }
 
         /// <summary>
-        /// Prints the active UI: each panel, each text and what takes a click, indented by depth.
+        /// Prints the active UI: each panel, each text and what takes a click, indented by depth;
+        /// then the texts shown in the world (the enemies' values) with their screen position.
         /// </summary>
         private static void PrintScreen(TextWriter output)
         {
             foreach (var root in Engine.AllGameObjects.Where(go => go.transform.parent == null && go.activeSelf && go.transform is RectTransform))
                 PrintTree(root.transform, 0, output);
+            foreach (var text in Engine.AllGameObjects.Where(go => go.activeInHierarchy && !(go.transform.root is RectTransform))
+                .Select(go => go.GetComponent<Text>()).Where(text => text != null && text.text != "" && Camera.main != null))
+            {
+                Vector3 at = Camera.main.WorldToScreenPoint(text.transform.position);
+                output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}: {1} at {2:0} {3:0}", text.name, text.text, at.x, at.y));
+            }
         }
 
         private static void PrintTree(Transform node, int depth, TextWriter output)
         {
             var text = node.GetComponent<Text>();
             bool button = node.GetComponent<Button>() != null || node.GetComponent<IPointerDownHandler>() != null;
+            bool shown = true;
             if (text != null && !string.IsNullOrEmpty(text.text))
-                output.WriteLine(new string(' ', depth * 2) + node.name + ": " + text.text);
-            else if (button || depth == 1 || node.name.EndsWith("Panel"))
+                output.WriteLine(new string(' ', depth * 2) + node.name + ": " + text.text + (button ? " [click]" : ""));
+            else if (button || depth == 0 || node.name.EndsWith("Panel") || node.parent.parent == null)
                 output.WriteLine(new string(' ', depth * 2) + node.name + (button ? " [click]" : ""));
+            else
+                shown = false;
             for (int i = 0; i < node.childCount; i++)
             {
                 var child = node.GetChild(i);
                 if (child.gameObject.activeSelf)
-                    PrintTree(child, depth + 1, output);
+                    PrintTree(child, shown ? depth + 1 : depth, output);
             }
         }
     }

@@ -99,7 +99,8 @@ namespace Player
 
         /// <summary>
         /// Gives each empty serialized field what a scene's placeholder would hold: a child object
-        /// named after the field for objects and UI parts, a blank asset for art and sound, an empty
+        /// named after the field for objects and UI parts (an object on a canvas fades, so it has a
+        /// CanvasGroup), a blank asset for art and sound, an empty
         /// event, list or array. The game's own components are wired by hand, never filled.
         /// </summary>
         public static void Fill(object target)
@@ -147,7 +148,12 @@ namespace Player
             if (parent == null)
                 return null;
             if (type == typeof(GameObject))
-                return Child(name, parent, type).gameObject;
+            {
+                var go = Child(name, parent, type).gameObject;
+                if (parent is RectTransform)
+                    go.AddComponent<CanvasGroup>();
+                return go;
+            }
             if (type == typeof(Transform) || type == typeof(RectTransform))
                 return Child(name, parent, type);
             if (typeof(Component).IsAssignableFrom(type))
@@ -155,7 +161,10 @@ namespace Player
                 bool engineType = type.Namespace != null && type.Namespace.StartsWith("UnityEngine");
                 if (!engineType || type.IsAbstract)
                     return null;
-                var component = Child(name, parent, type).gameObject.AddComponent(type);
+                var child = Child(name, parent, type).gameObject;
+                if (type == typeof(UnityEngine.UI.Button))
+                    child.AddComponent<UnityEngine.UI.Image>();
+                var component = child.AddComponent(type);
                 Fill(component);
                 return component;
             }
