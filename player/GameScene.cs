@@ -257,6 +257,8 @@ namespace Player
             var gameManager = Add<GameManager>(gameManagerGo);
             On(Add<FingerDownHandler>(startPanel).OnFingerDown, () => menuAnimation.Out(levelInfoPanel), gameManager.StartNewGame);
 
+            BuildMenus(canvas, services, stage, menuPanel, menuAnimation, restartEvent);
+
             // Wiring the scene's events.
             restartEvent.onRaised.AddListener(gameManager.Reset);
             secondChanceEvent.onRaised.AddListener(gameManager.StartSecondChance);

@@ -68,7 +68,7 @@ namespace Player
 
         private static void Click(string name, TextWriter output)
         {
-            var target = GameObject.Find(name);
+            var target = Named(name);
             if (target == null)
             {
                 output.WriteLine("nothing active is named " + name);
@@ -88,8 +88,20 @@ namespace Player
         }
 
         /// <summary>
+        /// NAME#N is the Nth active object of that name, in the order `screen` lists them.
+        /// </summary>
+        private static GameObject Named(string name)
+        {
+            int hash = name.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out int n))
+                return GameObject.Find(name);
+            return Engine.AllGameObjects.Where(go => go.activeInHierarchy && go.name == name.Substring(0, hash)).Skip(n - 1).FirstOrDefault();
+        }
+
+        /// <summary>
         /// Prints the active UI: each panel, each text and what takes a click, indented by depth;
-        /// then the texts shown in the world (the enemies' values) with their screen position.
+        /// then the texts shown in the world (the enemies' values) with their screen position; then
+        /// whether sound is heard.
         /// </summary>
         private static void PrintScreen(TextWriter output)
         {
@@ -101,6 +113,7 @@ namespace Player
                 Vector3 at = Camera.main.WorldToScreenPoint(text.transform.position);
                 output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}: {1} at {2:0} {3:0}", text.name, text.text, at.x, at.y));
             }
+            output.WriteLine("sound: " + (AudioListener.volume > 0f ? "on" : "off"));
         }
 
         private static void PrintTree(Transform node, int depth, TextWriter output)

@@ -50,6 +50,7 @@ namespace DorraVex
         {
             if (_themeLoaded != null)
             {
+                _themeLoaded.SetActive(false);
                 Destroy(_themeLoaded);
             }
         }
