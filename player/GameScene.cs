@@ -219,7 +219,7 @@ namespace Player
 
             var prizePanel = Panel("PrizePanel", canvas);
             var prizeAnimation = Add<SettingAnimationController>(prizePanel);
-            var prize = Add<PrizeController>(prizePanel, "_animationController", prizeAnimation, "_items", Rects("PrizeItem", prizePanel, 4), "_texts", Texts("PrizeText", prizePanel, 4));
+            var prize = Add<PrizeController>(prizePanel, "_animationController", prizeAnimation, "_items", Rects("PrizeItem", prizePanel, 2), "_texts", Texts("PrizeText", prizePanel, 2));
             Button("PrizeStartButton", prizePanel.transform, prize.OnStartButtonClick);
 
             var gameOverPanel = Panel("GameOverPanel", canvas);
@@ -229,25 +229,24 @@ namespace Player
             ((Button)Get(gameOverAnimation, "_normalCollectBtn")).onClick.AddListener(gameOver.OnNormalCollectBtnClick);
             Clickable(gameOver, "_doubleEarnBtn", gameOver.OnDoubleCollectBtnClick);
             Clickable(gameOver, "_prizeStartBtn", gameOver.OnPrizeButtonCLick);
-            ((Slider)Get(gameOver, "_prizeSlider")).transform.SetParent(Obj("PrizeProgress", gameOverPanel).transform, false);
+            Results(upgrade, prize, gameOver, gameOverAnimation);
             On(Event(gameOverAnimation, "_scorePanelInFinishEvent"), gameOver.OnLevelProgressAnimationCompleted);
 
             var passPanel = Panel("LevelPassPanel", canvas);
             var passAnimation = Add<LevelPassAnimationController>(passPanel, "_gameOverPanel", gameOverPanel);
 
+            var levelInfoPanel = Panel("LevelInfoPanel", canvas);
             var resurrectPanel = Panel("ResurrectPanel", canvas);
             var resurrectAnimation = Add<SettingAnimationController>(resurrectPanel);
-            var resurrect = Add<ResurrectController>(resurrectPanel, "_gameOverPanel", passPanel, "_uISecondChanceEvent", secondChanceEvent);
+            var resurrect = Add<ResurrectController>(resurrectPanel, "_gameOverPanel", passPanel, "_uISecondChanceEvent", secondChanceEvent, "_levelInfoPanel", levelInfoPanel);
             Clickable(resurrect, "_entryButton", resurrect.OnSurrectButtonClick);
 
             var bossPanel = Obj("BossAppearPanel", canvas);
             var bossAppear = Add<BossAppearAnimationController>(bossPanel);
 
-            var levelInfoPanel = Panel("LevelInfoPanel", canvas);
             var levelInfoAnimation = Add<LevelInfoAnimationController>(levelInfoPanel);
             var levelInfo = Add<LevelInfoController>(levelInfoPanel, "fireworkVfxPrefab", Prefab("Firework"), "bossAppearAnimCtrler", bossAppear, "_adsResurrectAnimationController", resurrectAnimation,
                 "_gameOverAnimationController", passAnimation, "_levelInfoAnimationController", levelInfoAnimation, "_petController", petController);
-            Set(resurrect, "_levelInfoPanel", levelInfoPanel);
             Button("PauseButton", ((GameObject)Get(levelInfo, "_playingPanel")).transform, levelInfo.OnPause);
             Button("ResumeButton", ((GameObject)Get(levelInfo, "_pausePanel")).transform, levelInfo.OnResume);
             ((GameObject)Get(levelInfo, "_pausePanel")).SetActive(false);
