@@ -94,6 +94,7 @@ namespace Player
             var dieVfx = Prefab("EnemyDieVFX");
             var enemySkin = Prefab("EnemySkin");
             enemySkin.AddComponent<MeshRenderer>();
+            Add<RotateTransform>(enemySkin);
             var enemy = EnemyPrefab("Enemy", aliveEnemies);
             var boss = EnemyPrefab("Boss", aliveEnemies, true);
             var theme = Prefab("Theme");
@@ -120,10 +121,6 @@ namespace Player
             var gemDummy = Prefab("GemDummy");
             Add<GemDummy>(gemDummy);
 
-            var pet = Prefab("Pet");
-            Add<Blink>(pet);
-            Add<ShootingAddition>(pet);
-
             // World: the layer collision matrix lets enemies, gems and power-ups pass through each other.
             foreach (var pair in new[] { ("Enemy", "Enemy"), ("Enemy", "Gem"), ("Gem", "Gem"), ("Enemy", "PowerUp"), ("Gem", "PowerUp"), ("PowerUp", "PowerUp") })
                 Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(pair.Item1), LayerMask.NameToLayer(pair.Item2));
@@ -138,7 +135,7 @@ namespace Player
             Add<MessageBar>(services);
             Add<CharacterDatabase>(services, "_characters", new[] { new CharacterDefinition { id = "1", name = "Hero", prefab = character, lightBulletPrefab = bullet, darkBulletPrefab = bullet, bulletPadding = 0.2f } });
             Add<ThemeDatabase>(services, "_themes", new[] { new ThemeDefinition { id = "1", name = "Day", prefab = theme } });
-            Add<PetDatabase>(services, "_pets", new[] { new PetDefinition { id = "1", prefab = pet, abilityLabel1 = "PetLabel1", abilityLabel2 = "PetLabel2", abilityText1 = "PetText1", abilityText2 = "PetText2" } });
+            var petDatabase = Add<PetDatabase>(services, "_pets", Pets(aliveEnemies));
 
             var camera = Root("Main Camera");
             camera.tag = "MainCamera";
@@ -152,7 +149,9 @@ namespace Player
             Wall("Right", stage, new Vector3(5f, 5f, 0f), new Vector2(1f, 30f), "Wall");
             Wall("Bottom", stage, new Vector3(0f, -1f, 0f), new Vector2(12f, 1f), "Wall");
             Wall("Top", stage, new Vector3(0f, 11f, 0f), new Vector2(12f, 1f), "Wall");
-            Wall("Recycle", stage, new Vector3(0f, 12f, 0f), new Vector2(12f, 1f), "Recycle");
+            Wall("Recycle", stage, new Vector3(0f, 12f, 0f), new Vector2(17f, 1f), "Recycle");
+            Wall("Recycle", stage, new Vector3(-8f, 5f, 0f), new Vector2(1f, 30f), "Recycle");
+            Wall("Recycle", stage, new Vector3(8f, 5f, 0f), new Vector2(1f, 30f), "Recycle");
             var safeZone = Obj("SafeZone", stage);
             var safeTop = Obj("Top", safeZone);
             safeTop.transform.position = new Vector3(0f, 9f, 0f);
@@ -177,12 +176,13 @@ namespace Player
             var enemies = Root("Enemies");
             var gemSpawner = Add<GemSpawner>(enemies, "_gemPrefab", gem, "_gemDummyPrefab", gemDummy,
                 "_gemInfos", new[] { new GemInfo { value = 1, material = new Material() } });
-            var powerUpSpawner = Add<PowerUpItemSpawner>(enemies, "powerUpPrefabs", new PowerUp[0]);
+            var powerUpSpawner = Add<PowerUpItemSpawner>(enemies, "powerUpPrefabs", PowerUps(aliveEnemies));
             var enemyManager = Add<EnemyManager>(enemies, "gemSpawner", gemSpawner, "powerUpItemSpawner", powerUpSpawner, "aliveEnemies", aliveEnemies);
 
             // UI.
             var canvas = Root("Canvas").AddComponent<RectTransform>();
             Obj("GemUIAnimationPanel", canvas);
+            PowerUpTimers(canvas, activePowerUps);
             var gemBar = Obj("GemBar", canvas);
             Add<GemBar>(gemBar, "_positionAdjuster", Adjuster(gemBar));
             var levelGemBar = Obj("LevelGemBar", canvas);
@@ -205,9 +205,8 @@ namespace Player
             var upgradeAnimation = Add<UpgradeAnimationController>(upgradePanel);
             var guide = Add<UpgradeGuideController>(Obj("UpgradeGuide", canvas), "_arrows", new[] { Image("Arrow1", canvas), Image("Arrow2", canvas), Image("Arrow3", canvas) });
             var upgrade = Add<UpgradeController>(upgradePanel, "_upgradeAnimationController", upgradeAnimation, "_upgradeGuideController", guide,
-                "_unlockSuccessController", unlockSuccess, "_upgradePanels", new[] { Obj("FireUpgrades", upgradePanel), Obj("PetUpgrades", upgradePanel), Obj("GemUpgrades", upgradePanel) },
-                "_petIcons", new[] { Image("PetIcon1", upgradePanel.transform) }, "_petSelectBtns", new[] { Button("PetSelectButton1", upgradePanel.transform, () => { }) },
-                "_petShadows", new[] { Image("PetShadow1", upgradePanel.transform) });
+                "_unlockSuccessController", unlockSuccess, "_upgradePanels", new[] { Obj("FireUpgrades", upgradePanel), Obj("PetUpgrades", upgradePanel), Obj("GemUpgrades", upgradePanel) });
+            PetSlots(upgrade, upgradePanel, petController, petDatabase);
             Button("UpgradeCloseButton", upgradePanel.transform, () => upgradeAnimation.Out(null));
 
             var menuPanel = Panel("MainMenuPanel", canvas);
@@ -243,6 +242,7 @@ namespace Player
 
             var bossPanel = Obj("BossAppearPanel", canvas);
             var bossAppear = Add<BossAppearAnimationController>(bossPanel);
+            BossBanner(bossAppear);
 
             var levelInfoAnimation = Add<LevelInfoAnimationController>(levelInfoPanel);
             var levelInfo = Add<LevelInfoController>(levelInfoPanel, "fireworkVfxPrefab", Prefab("Firework"), "bossAppearAnimCtrler", bossAppear, "_adsResurrectAnimationController", resurrectAnimation,
@@ -287,6 +287,7 @@ namespace Player
             {
                 Add<BossController>(go);
                 Add<BossMovement>(go);
+                go.transform.position = new Vector3(0f, 6f, 0f);
             }
             else
             {
@@ -294,7 +295,8 @@ namespace Player
                 Add<EnemyMovement>(go);
             }
             Add<EnemyValue>(go);
-            Add<EnemySkin>(go);
+            if (!isBoss)
+                Add<EnemySkin>(go);
             return go;
         }
 

@@ -14,11 +14,15 @@ namespace Player
     /// </summary>
     public static class Host
     {
+        private static bool s_fingerDown;
+        private static bool s_overUI;
+
         public static bool quit => Engine.quitRequested;
 
         public static void Boot()
         {
             Engine.Reset();
+            s_fingerDown = false;
             SceneManager.Register(0, "Entrance", Scenes.BuildEntrance);
             SceneManager.Register(2, "Splash", Scenes.BuildSplash);
             SceneManager.Register(1, "Game", Scenes.BuildGame);
@@ -34,8 +38,8 @@ namespace Player
             switch (words[0])
             {
                 case "wait": Engine.Run(Number(words, 1)); break;
-                case "touch": Input.SetTouch(new Vector2(Number(words, 1), Number(words, 2)), PointerDown()); break;
-                case "release": Input.ClearTouch(); break;
+                case "touch": Touch(new Vector2(Number(words, 1), Number(words, 2))); break;
+                case "release": s_fingerDown = false; Input.ClearTouch(); break;
                 case "click": Click(words.Length > 1 ? string.Join(" ", words.Skip(1)) : "", output); break;
                 case "back": Input.PressKey(KeyCode.Escape); Engine.Frame(); break;
                 case "pause": Engine.SendApplicationPause(true); Engine.Frame(); break;
@@ -53,12 +57,21 @@ namespace Player
 
         /// <summary>
         /// A finger landing on the screen presses every active pointer-down handler (the full-screen
-        /// panels that take a tap); it is then over UI and the game does not track it.
+        /// panels that take a tap); it is then over UI, and the game does not track it while such a
+        /// panel is up. A finger already down only moves.
         /// </summary>
+        private static void Touch(Vector2 position)
+        {
+            if (!s_fingerDown)
+            {
+                s_fingerDown = true;
+                s_overUI = PointerDown();
+            }
+            Input.SetTouch(position, s_overUI);
+        }
+
         private static bool PointerDown()
         {
-            if (Input.touchCount > 0)
-                return false;
             var handlers = Engine.AllGameObjects.Where(go => go.activeInHierarchy)
                 .SelectMany(go => go.GetComponents<IPointerDownHandler>()).ToList();
             foreach (var handler in handlers)
