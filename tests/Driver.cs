@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using DorraVex;
 using UnityEngine;
 
 namespace Tests
@@ -108,6 +109,20 @@ namespace Tests
         public T Saved<T>(string key)
         {
             return Saved<T>(prefsFile, key);
+        }
+
+        /// <summary>
+        /// A saved game: a first launch saves the profiles, then its play data is edited.
+        /// </summary>
+        public static string SavedGame(Action<PlayData> edit)
+        {
+            string prefs = NewPrefsFile();
+            using (var first = new Game(prefs))
+                first.Quit();
+            var playData = Saved<PlayData>(prefs, "PlayData");
+            edit(playData);
+            Save(prefs, playData, "PlayData");
+            return prefs;
         }
 
         public static void Save(string prefsFile, object record, string key)

@@ -14,7 +14,7 @@ namespace Tests
         [Fact]
         public void ABrokenContainerDropsAPowerUpThatRunsWithItsTimerAndEnds()
         {
-            string template = SavedGame(3, data => data.currentLevelAttempts = 8);
+            string template = Game.SavedGame(data => { data.currentLevel = 3; data.currentLevelAttempts = 8; });
             var weapons = Game.Saved<WeaponProfile>(template, "Weapons");
             weapons.fireRateLevel = 10;
             weapons.firePowerLevel = 20;
@@ -44,7 +44,7 @@ namespace Tests
         [Fact]
         public void TheChosenPetIsSavedWithItsUpgradesAndItsAbilityCoolsDownRunsAndEnds()
         {
-            string prefs = SavedGame(5, data => data.gemBalance = 10);
+            string prefs = Game.SavedGame(data => { data.currentLevel = 5; data.gemBalance = 10; });
             var pets = Game.Saved<PetProfile>(prefs, "Pets");
             pets.MakePetUnlocked("2");
             Game.Save(prefs, pets, "Pets");
@@ -75,7 +75,7 @@ namespace Tests
         [Fact]
         public void EveryFifthLevelShowsTheBossWhoseChildrenComeDownAndWhoseDeathPassesTheLevel()
         {
-            string template = SavedGame(5);
+            string template = Game.SavedGame(data => data.currentLevel = 5);
 
             // The player stays under the boss and steps aside from its children coming down, but they
             // bounce about the floor and now and then one gets him: each round is a new launch.
@@ -103,21 +103,6 @@ namespace Tests
                 return;
             }
             Assert.Fail("the boss was not killed in 15 rounds");
-        }
-
-        /// <summary>
-        /// A saved game at that level: a first launch saves the profiles, then they are edited.
-        /// </summary>
-        private static string SavedGame(int level, Action<PlayData> edit = null)
-        {
-            string prefs = Game.NewPrefsFile();
-            using (var first = new Game(prefs))
-                first.Quit();
-            var playData = Game.Saved<PlayData>(prefs, "PlayData");
-            playData.currentLevel = level;
-            edit?.Invoke(playData);
-            Game.Save(prefs, playData, "PlayData");
-            return prefs;
         }
 
         private static string Copy(string prefs)

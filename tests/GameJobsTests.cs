@@ -25,13 +25,11 @@ namespace Tests
         [Fact]
         public void MainMenuShowsTheSavedLevelAndHighScore()
         {
-            string prefs = Game.NewPrefsFile();
-            using (var first = new Game(prefs))
-                first.Quit();
-            var playData = Game.Saved<PlayData>(prefs, "PlayData");
-            playData.currentLevel = 4;
-            playData.highScore = new HighScoreEntry(1234, "1", "1");
-            Game.Save(prefs, playData, "PlayData");
+            string prefs = Game.SavedGame(playData =>
+            {
+                playData.currentLevel = 4;
+                playData.highScore = new HighScoreEntry(1234, "1", "1");
+            });
 
             using var game = new Game(prefs);
             string screen = game.Screen();

@@ -6,21 +6,10 @@ namespace Tests
 {
     public class MenuJobsTests
     {
-        private static string Seeded(System.Action<PlayData> change)
-        {
-            string prefs = Game.NewPrefsFile();
-            using (var first = new Game(prefs))
-                first.Quit();
-            var playData = Game.Saved<PlayData>(prefs, "PlayData");
-            change(playData);
-            Game.Save(prefs, playData, "PlayData");
-            return prefs;
-        }
-
         [Fact]
         public void ReachedStatsUnlockTheSecondCharacterAndThemeWithAPopupEach()
         {
-            string prefs = Seeded(playData =>
+            string prefs = Game.SavedGame(playData =>
             {
                 playData.gamesPlayed = 1;
                 playData.currentLevel = 2;
@@ -112,7 +101,7 @@ namespace Tests
         [Fact]
         public void GuideArrowsMarkAffordableGroupsAndTheFirstFireRatePurchaseSavesTheGuide()
         {
-            string prefs = Seeded(playData => playData.gemBalance = 3);
+            string prefs = Game.SavedGame(playData => playData.gemBalance = 3);
             var income = Game.Saved<IncomeProfile>(prefs, "Income");
             income.gemLevel = income.offlineIncomeLevel = 2;
             Game.Save(prefs, income, "Income");
