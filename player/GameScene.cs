@@ -293,10 +293,9 @@ namespace Player
             {
                 Add<EnemyController>(go);
                 Add<EnemyMovement>(go);
+                Add<EnemySkin>(go);
             }
             Add<EnemyValue>(go);
-            if (!isBoss)
-                Add<EnemySkin>(go);
             return go;
         }
 
