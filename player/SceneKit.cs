@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -57,7 +56,7 @@ namespace Player
                 var field = Find(target.GetType(), (string)fieldValues[i]);
                 if (field == null)
                     throw new ArgumentException(target.GetType().Name + " has no field " + fieldValues[i]);
-                field.SetValue(target, Convert(fieldValues[i + 1], field.FieldType));
+                field.SetValue(target, fieldValues[i + 1]);
             }
         }
 
@@ -75,26 +74,6 @@ namespace Player
                     return field;
             }
             return null;
-        }
-
-        private static object Convert(object value, Type type)
-        {
-            if (value is Array array && type.IsArray && !type.IsInstanceOfType(value))
-            {
-                var converted = Array.CreateInstance(type.GetElementType(), array.Length);
-                Array.Copy(array, converted, array.Length);
-                return converted;
-            }
-            if (value is GameObject go && typeof(Component).IsAssignableFrom(type))
-                return go.GetComponent(type);
-            if (value != null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>) && value is IEnumerable items && !type.IsInstanceOfType(value))
-            {
-                var list = (IList)Activator.CreateInstance(type);
-                foreach (var item in items)
-                    list.Add(item);
-                return list;
-            }
-            return value;
         }
 
         /// <summary>
