@@ -95,11 +95,16 @@ namespace Player
             var enemySkin = Prefab("EnemySkin");
             enemySkin.AddComponent<MeshRenderer>();
             Add<RotateTransform>(enemySkin);
+            var containerSkin = Prefab("PowerUpContainer");
+            var containerRenderer = containerSkin.AddComponent<MeshRenderer>();
+            containerRenderer.sharedMaterials = new[] { new Material(), new Material(), new Material() };
+            Add<PowerUpContainer>(containerSkin, "backgroundRenderer", containerRenderer,
+                "backgroundTextures", new[] { new Texture2D("ContainerWhole"), new Texture2D("ContainerCracked"), new Texture2D("ContainerBreaking") });
             var enemy = EnemyPrefab("Enemy", aliveEnemies);
             var boss = EnemyPrefab("Boss", aliveEnemies, true);
             var theme = Prefab("Theme");
             Add<Theme>(theme, "_enemyColors", new[] { Color.red, Color.yellow, Color.green }, "_enemyPrefab", enemy,
-                "_enemySkins", new List<GameObject> { enemySkin }, "_powerUpContainerSkin", enemySkin, "_bossPrefab", boss,
+                "_enemySkins", new List<GameObject> { enemySkin }, "_powerUpContainerSkin", containerSkin, "_bossPrefab", boss,
                 "_hitEnemyVFXPrefab", hitVfx, "_enemyDieVFXPrefab", dieVfx);
 
             var bullet = Prefab("Bullet");
@@ -203,13 +208,14 @@ namespace Player
 
             var upgradePanel = Panel("UpgradePanel", canvas);
             var upgradeAnimation = Add<UpgradeAnimationController>(upgradePanel);
-            var guide = Add<UpgradeGuideController>(Obj("UpgradeGuide", canvas), "_arrows", new[] { Image("Arrow1", canvas), Image("Arrow2", canvas), Image("Arrow3", canvas) });
+            var menuPanel = Panel("MainMenuPanel", canvas);
+            var guideObject = Obj("UpgradeGuide", menuPanel);
+            var guide = Add<UpgradeGuideController>(guideObject, "_arrows", new[] { Image("Arrow1", guideObject), Image("Arrow2", guideObject), Image("Arrow3", guideObject) });
             var upgrade = Add<UpgradeController>(upgradePanel, "_upgradeAnimationController", upgradeAnimation, "_upgradeGuideController", guide,
                 "_unlockSuccessController", unlockSuccess, "_upgradePanels", new[] { Obj("FireUpgrades", upgradePanel), Obj("PetUpgrades", upgradePanel), Obj("GemUpgrades", upgradePanel) });
             PetSlots(upgrade, upgradePanel, petController, petDatabase);
             Button("UpgradeCloseButton", upgradePanel.transform, () => upgradeAnimation.Out(null));
 
-            var menuPanel = Panel("MainMenuPanel", canvas);
             var menuAnimation = Add<MainMenuAnimationController>(menuPanel, "_upgradeAnimationController", upgradeAnimation,
                 "_upgradeGuideController", guide, "_upgradeController", upgrade);
             var menu = Add<MainMenuController>(menuPanel, "_animationController", menuAnimation, "_offlineIncomeController", offline,
@@ -295,7 +301,8 @@ namespace Player
                 Add<EnemyMovement>(go);
                 Add<EnemySkin>(go);
             }
-            Add<EnemyValue>(go);
+            var valueCanvas = Obj("canvas", go);
+            Add<EnemyValue>(go, "_canvas", valueCanvas, "_valueText", Add<Text>(Obj("valueText", valueCanvas)));
             return go;
         }
 

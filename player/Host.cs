@@ -112,9 +112,9 @@ namespace Player
         }
 
         /// <summary>
-        /// Prints the active UI: each panel, each text and what takes a click, indented by depth;
-        /// then the texts shown in the world (the enemies' values) with their screen position; then
-        /// whether sound is heard.
+        /// Prints the active UI: each panel, each text, each image and what takes a click, indented by
+        /// depth; then the texts and textures shown in the world (the enemies' values, the power-up
+        /// container) with their screen position; then whether sound is heard.
         /// </summary>
         private static void PrintScreen(TextWriter output)
         {
@@ -126,6 +126,14 @@ namespace Player
                 Vector3 at = Camera.main.WorldToScreenPoint(text.transform.position);
                 output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}: {1} at {2:0} {3:0}", text.name, text.text, at.x, at.y));
             }
+            foreach (var renderer in Engine.AllGameObjects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Renderer>()).Where(r => r != null && r.sharedMaterials != null && Camera.main != null))
+            {
+                var textures = renderer.sharedMaterials.Where(m => m != null && m.mainTexture != null).Select(m => m.mainTexture.name).ToList();
+                if (textures.Count == 0)
+                    continue;
+                Vector3 at = Camera.main.WorldToScreenPoint(renderer.transform.position);
+                output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}: {1} at {2:0} {3:0}", renderer.name, string.Join(", ", textures), at.x, at.y));
+            }
             output.WriteLine("sound: " + (AudioListener.volume > 0f ? "on" : "off"));
         }
 
@@ -136,7 +144,7 @@ namespace Player
             bool shown = true;
             if (text != null && !string.IsNullOrEmpty(text.text))
                 output.WriteLine(new string(' ', depth * 2) + node.name + ": " + text.text + (button ? " [click]" : ""));
-            else if (button || depth == 0 || node.name.EndsWith("Panel") || node.parent.parent == null)
+            else if (button || depth == 0 || node.name.EndsWith("Panel") || node.parent.parent == null || (node.GetComponent<Image>() != null && node.childCount == 0))
                 output.WriteLine(new string(' ', depth * 2) + node.name + (button ? " [click]" : ""));
             else
                 shown = false;

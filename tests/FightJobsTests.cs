@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DorraVex;
 using UnityEngine;
 using Xunit;
@@ -27,10 +28,19 @@ namespace Tests
                 using var game = new Game(Copy(template));
                 Func<bool> ended = () => game.log.Contains("FinishLevel lvl3") || game.log.Contains("FailLevel lvl3");
                 bool timer = false;
+                var textures = new HashSet<string>();
                 game.Do("touch 360 428", "wait 0.5");
-                game.Play(() => (timer = game.Screen().Contains("PowerUpTimer")) || ended(), 120);
+                game.Play(() =>
+                {
+                    // The container shows a texture, which it swaps as it is hit.
+                    string screen = game.Screen();
+                    foreach (Match container in Regex.Matches(screen, @"PowerUpContainer\(Clone\): (\w+)"))
+                        textures.Add(container.Groups[1].Value);
+                    return (timer = screen.Contains("PowerUpTimer")) || ended();
+                }, 120);
                 if (!timer)
                     continue;
+                Assert.True(textures.Count > 1, string.Join(", ", textures));
 
                 game.Play(ended, 120);
                 game.Do("release", "wait 12");
@@ -50,7 +60,9 @@ namespace Tests
             Game.Save(prefs, pets, "Pets");
 
             using var game = new Game(prefs);
-            game.Do("click UpgradeButton", "wait 1", "click PetSelectButton2", "click petUpgrade1Button", "click petUpgrade2Button");
+            game.Do("click UpgradeButton", "wait 1");
+            Assert.Contains("Pass level 10", game.Do("click PetSelectButton3", "screen"));
+            game.Do("click PetSelectButton2", "click petUpgrade1Button", "click petUpgrade2Button");
             string screen = game.Screen();
             Assert.Contains("petText1: Slows 32%", screen);
             Assert.Contains("petText2: Frost 55% of firepower", screen);

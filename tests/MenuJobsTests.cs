@@ -99,7 +99,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GuideArrowsMarkAffordableGroupsAndTheFirstFireRatePurchaseSavesTheGuide()
+        public void GuideArrowsMarkAffordableGroupsOnTheMenuAndAnArrowHiddenByAPurchaseReturnsOnTheNextVisit()
         {
             string prefs = Game.SavedGame(playData => playData.gemBalance = 3);
             var income = Game.Saved<IncomeProfile>(prefs, "Income");
@@ -112,6 +112,15 @@ namespace Tests
             Assert.DoesNotContain("Arrow3", screen);
             game.Do("click UpgradeButton", "wait 1", "click fireRateButton");
             Assert.Equal(1, game.Saved<PlayData>("PlayData").guide);
+            Assert.DoesNotContain("Arrow1", game.Screen());
+
+            game.Do("click UpgradeCloseButton", "wait 1", "touch 360 428", "wait 1");
+            Assert.DoesNotMatch(@"Arrow\d", game.Screen());
+            Assert.True(game.Play(() => game.log.Contains("[Umeng] FinishLevel lvl1")));
+            game.Do("release", "wait 14");
+            Assert.DoesNotMatch(@"Arrow\d", game.Screen());
+            game.Do("click normalCollectBtn", "wait 6");
+            Assert.Contains("Arrow1", game.Screen());
         }
 
         [Fact]

@@ -98,18 +98,26 @@ namespace Tests
         }
 
         [Fact]
-        public void OfflineIncomeAtLaunchIsPaidDoubleAfterTheAd()
+        public void OfflineIncomeAtLaunchIsPaidStraightInBelowFireRateOneOrDoubleAfterTheAdAndOnlyOnce()
         {
             string prefs = Game.NewPrefsFile();
             Game.Save(prefs, new IncomeProfile { lastPayoutTime = DateTime.Now.AddHours(-1).Ticks }, "Income");
-            Game.Save(prefs, new WeaponProfile { fireRateLevel = 1 }, "Weapons");
             long launched = DateTime.Now.Ticks;
+            using (var first = new Game(prefs))
+                first.Quit();
+            long balance = Game.Saved<PlayData>(prefs, "PlayData").gemBalance;
+            Assert.InRange(balance, 171, 181);
+            Assert.True(Game.Saved<IncomeProfile>(prefs, "Income").lastPayoutTime >= launched);
+
+            Game.Save(prefs, new IncomeProfile { lastPayoutTime = DateTime.Now.AddHours(-1).Ticks }, "Income");
+            Game.Save(prefs, new WeaponProfile { fireRateLevel = 1 }, "Weapons");
+            launched = DateTime.Now.Ticks;
             using var game = new Game(prefs);
             long earned = Number(game.Screen(), "gemEarnedText");
 
             Assert.InRange(earned, 170, 180);
             Assert.Contains("[Ads] show RewardVideo", game.Do("click doubleButton", "wait 5"));
-            Assert.Equal(1 + 2 * earned, game.Saved<PlayData>("PlayData").gemBalance);
+            Assert.Equal(balance + 2 * earned, game.Saved<PlayData>("PlayData").gemBalance);
             Assert.True(game.Saved<IncomeProfile>("Income").lastPayoutTime >= launched);
         }
 

@@ -88,6 +88,7 @@ namespace DorraVex {
             // or doubling offer.
             if (_gemEarned < 10L || WeaponProfile.instance.fireRateLevel < 1) {
                 AddGems ();
+                PayoutDone ();
                 DisableAndCallback ();
                 return false;
             }
