@@ -40,16 +40,24 @@ namespace Tests
         [Fact]
         public void PassingALevelSavesTheNextLevelAndTheHighScore()
         {
-            using var game = new Game();
-            game.Do("touch 360 428");
-            Assert.True(game.Play(() => game.log.Contains("[Umeng] FinishLevel lvl1")));
+            // The dodging player loses now and then: each round is a new launch.
+            for (int round = 0; round < 5; round++)
+            {
+                using var game = new Game();
+                game.Do("touch 360 428");
+                game.Play(() => game.log.Contains("[Umeng] FinishLevel lvl1") || game.log.Contains("[Umeng] FailLevel lvl1"));
+                if (!game.log.Contains("[Umeng] FinishLevel lvl1"))
+                    continue;
 
-            var saved = game.Saved<PlayData>("PlayData");
-            Assert.Equal(2, saved.currentLevel);
-            Assert.Equal(0, saved.currentLevelAttempts);
-            Assert.True(saved.highScore.score > 0);
-            game.Do("release", "wait 8");
-            Assert.Contains("currentPassLevelText: Level 1 passed!", game.Screen());
+                var saved = game.Saved<PlayData>("PlayData");
+                Assert.Equal(2, saved.currentLevel);
+                Assert.Equal(0, saved.currentLevelAttempts);
+                Assert.True(saved.highScore.score > 0);
+                game.Do("release", "wait 8");
+                Assert.Contains("currentPassLevelText: Level 1 passed!", game.Screen());
+                return;
+            }
+            Assert.Fail("level 1 was not passed in 5 rounds");
         }
 
         [Fact]

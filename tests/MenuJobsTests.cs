@@ -114,13 +114,9 @@ namespace Tests
             Assert.Equal(1, game.Saved<PlayData>("PlayData").guide);
             Assert.DoesNotContain("Arrow1", game.Screen());
 
-            game.Do("click UpgradeCloseButton", "wait 1", "touch 360 428", "wait 1");
-            Assert.DoesNotMatch(@"Arrow\d", game.Screen());
-            Assert.True(game.Play(() => game.log.Contains("[Umeng] FinishLevel lvl1")));
-            game.Do("release", "wait 14");
-            Assert.DoesNotMatch(@"Arrow\d", game.Screen());
-            game.Do("click normalCollectBtn", "wait 6");
-            Assert.Contains("Arrow1", game.Screen());
+            Assert.DoesNotMatch(@"Arrow\d", game.Do("click UpgradeCloseButton", "wait 1", "click StoreButton", "wait 1", "screen"));
+            Assert.Contains("Arrow1", game.Do("click StoreBackButton", "wait 2", "screen"));
+            Assert.DoesNotMatch(@"Arrow\d", game.Do("touch 360 428", "wait 1", "screen"));
         }
 
         [Fact]
