@@ -98,6 +98,7 @@ namespace Player
             var containerSkin = Prefab("PowerUpContainer");
             var containerRenderer = containerSkin.AddComponent<MeshRenderer>();
             containerRenderer.sharedMaterials = new[] { new Material(), new Material(), new Material() };
+            Add<RotateTransform>(containerSkin);
             Add<PowerUpContainer>(containerSkin, "backgroundRenderer", containerRenderer,
                 "backgroundTextures", new[] { new Texture2D("ContainerWhole"), new Texture2D("ContainerCracked"), new Texture2D("ContainerBreaking") });
             var enemy = EnemyPrefab("Enemy", aliveEnemies);
@@ -281,6 +282,8 @@ namespace Player
             On(Event(levelInfo, "fireEnableEvent"), () => shooting.enabled = true);
             On(Event(levelInfo, "fireDisableEvent"), () => shooting.enabled = false);
 
+            // The main menu is the scene's first screen: it starts with the scene, guide and all.
+            menuPanel.SetActive(true);
             foreach (var root in s_roots)
                 root.SetActive(true);
         }

@@ -64,7 +64,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs the lines and returns what they printed.
+        /// Runs the lines and returns what they printed; an exception in the log fails the run.
         /// </summary>
         public string Do(params string[] lines)
         {
@@ -81,7 +81,10 @@ namespace Tests
                     if (!System.Threading.Monitor.Wait(_output, TimeSpan.FromSeconds(60)))
                         throw new TimeoutException("the player did not answer: " + string.Join(", ", lines));
                 }
-                return _output.ToString(start, _output.Length - start);
+                string printed = _output.ToString(start, _output.Length - start);
+                if (printed.Contains("Exception:"))
+                    throw new InvalidOperationException("the game threw: " + printed);
+                return printed;
             }
         }
 

@@ -117,6 +117,13 @@ namespace Tests
             Assert.DoesNotMatch(@"Arrow\d", game.Do("click UpgradeCloseButton", "wait 1", "click StoreButton", "wait 1", "screen"));
             Assert.Contains("Arrow1", game.Do("click StoreBackButton", "wait 2", "screen"));
             Assert.DoesNotMatch(@"Arrow\d", game.Do("touch 360 428", "wait 1", "screen"));
+
+            // A launch after a lost try, with gems for a group: the upgrade panel opens on it, its arrow hidden.
+            using var afterLoss = new Game(Game.SavedGame(playData => { playData.gemBalance = 1; playData.currentLevelAttempts = 1; }));
+            screen = afterLoss.Screen();
+            Assert.Contains("fireRateButton", screen);
+            Assert.DoesNotContain("Arrow1", screen);
+            Assert.DoesNotContain("maskPanel", screen);
         }
 
         [Fact]
