@@ -29,12 +29,14 @@ namespace Tests
             {
                 playData.currentLevel = 4;
                 playData.highScore = new HighScoreEntry(1234, "1", "1");
+                playData.gemBalance = 2_500_000_000_000;
             });
 
             using var game = new Game(prefs);
             string screen = game.Screen();
             Assert.Contains("currentLevelText: Level 4", screen);
             Assert.Contains("highScoreText: 1234", screen);
+            Assert.Matches(@"GemBar\n\s+referenceSource: 2.50t\n", screen);
         }
 
         [Fact]
@@ -54,7 +56,9 @@ namespace Tests
                 Assert.Equal(0, saved.currentLevelAttempts);
                 Assert.True(saved.highScore.score > 0);
                 game.Do("release", "wait 8");
-                Assert.Contains("currentPassLevelText: Level 1 passed!", game.Screen());
+                string screen = game.Screen();
+                Assert.Contains("currentPassLevelText: Level 1 passed!", screen);
+                Assert.Contains("levelProgressText: 100%", screen);
                 return;
             }
             Assert.Fail("level 1 was not passed in 5 rounds");

@@ -36,7 +36,9 @@ namespace Tests
 
             using var game = new Game(prefs);
             Assert.Contains("conditionText: Play 1 games", game.Do("click StoreButton", "wait 1", "click CharacterItem(Clone)#2", "wait 1", "screen"));
-            game.Do("click UnlockConditionBackButton", "click ThemeTab", "click ThemeItem(Clone)#2", "click StoreBackButton", "wait 2");
+            Assert.Contains("unlockCountText: 2/2", game.Do("click UnlockConditionBackButton", "click ThemeTab", "screen"));
+            Assert.Contains("unlockCountText: 1/2", game.Do("click CharacterTab", "screen"));
+            game.Do("click ThemeTab", "click ThemeItem(Clone)#2", "click StoreBackButton", "wait 2");
 
             var saved = game.Saved<ThemeProfile>("Themes");
             Assert.Equal("2", saved.activeThemeId);

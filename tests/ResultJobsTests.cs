@@ -95,6 +95,15 @@ namespace Tests
             Assert.Equal((1, 1), (weapons.fireRateLevel, weapons.firePowerLevel));
             var income = game.Saved<IncomeProfile>("Income");
             Assert.Equal((2, 0), (income.gemLevel, income.offlineIncomeLevel));
+
+            // Fire rate bought up to its cap offers its ad, which gives no level past the cap.
+            prefs = Game.NewPrefsFile();
+            Game.Save(prefs, new PlayData { gemBalance = 1_000_000_000_000 }, "PlayData");
+            Game.Save(prefs, new WeaponProfile { fireRateLevel = 196 }, "Weapons");
+            using var atCap = new Game(prefs);
+            atCap.Do("click UpgradeButton", "wait 1", "click fireRateButton");
+            Assert.Contains("[Ads] show RewardVideo", atCap.Do("click fireRateAdsButton"));
+            Assert.Equal(197, atCap.Saved<WeaponProfile>("Weapons").fireRateLevel);
         }
 
         [Fact]

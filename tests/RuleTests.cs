@@ -1,5 +1,6 @@
 using System.Linq;
 using DorraVex;
+using Player;
 using Fancy.Ads;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,6 +33,20 @@ namespace Tests
         private static EnemyController[] Enemies()
         {
             return Active<EnemyController>();
+        }
+
+        private static T Find<T>() where T : Component
+        {
+            return Engine.AllGameObjects.Select(go => go.GetComponent<T>()).First(c => c != null);
+        }
+
+        /// <summary>
+        /// A tap on the menu: the level starts and its HUD comes in.
+        /// </summary>
+        private static void Tap()
+        {
+            Find<FingerDownHandler>().OnFingerDown.Invoke();
+            Engine.Run(1f);
         }
 
         [Fact]
@@ -77,6 +92,126 @@ namespace Tests
 
             Assert.True(ready);
             Assert.Equal(AdResult.Finished, shown.result);
+        }
+
+        [Fact]
+        public void AnEnemyInFuryKeepsItsSpeedThroughAPause()
+        {
+            LoadGameScene().StartNewGame();
+            // Shielded, as by the power-up, the player lives until the test's own death.
+            Active<CharacterCollider>().Single().invincible = true;
+            while (Enemies().Length == 0)
+                Engine.Frame();
+            var enemy = Enemies().First();
+            while (!enemy.movement.IsAppearFinish())
+                Engine.Frame();
+            enemy.movement.StartFury();
+            Engine.Frame();
+            var body = enemy.GetComponent<Rigidbody2D>();
+            float speed = body.velocity.magnitude;
+
+            // The player's death holds the enemies still for a while.
+            Find<PlayerHealth>().Die();
+            Engine.Frame();
+            Assert.True(SessionStats.instance.enemyPaused);
+            Engine.Run(Gameplay.current.enemyPauseTimeOnPlayerDied + 0.1f);
+
+            Assert.Equal(speed, body.velocity.magnitude, 3);
+        }
+
+        [Fact]
+        public void TheArrowPetsVolleySpansItsWholeFan()
+        {
+            var game = LoadGameScene();
+            PetProfile.instance.MakePetUnlocked("6");
+            PetProfile.instance.activePetId = "6";
+            Find<PetController>().Reload();
+            game.StartNewGame();
+            // No enemy comes, so nothing ends the level before the cool-down does.
+            Find<EnemyManager>().Pause();
+            for (float t = 0; t < 30f && Active<Arrow>().Length == 0; t += Time.deltaTime)
+                Engine.Frame();
+
+            // 30 degrees from either side, three arrows: one straight up and one 60 degrees to each side.
+            var angles = Active<Arrow>().Select(arrow => (int)System.Math.Round((arrow.transform.localEulerAngles.z + 540f) % 360f - 180f)).OrderBy(a => a);
+            Assert.Equal(new[] { -60, 0, 60 }, angles);
+        }
+
+        [Fact]
+        public void TwoGemCollectionsAtOnceEachPayAndCallBackOnce()
+        {
+            LoadGameScene();
+            var collect = Find<CollectGemAnimation>();
+            long balance = PlayData.instance.gemBalance;
+            int first = 0, second = 0;
+
+            collect.Play(5, () => first++);
+            Engine.Run(0.3f);
+            collect.Play(7, () => second++);
+            Engine.Run(5f);
+
+            Assert.Equal((1, 1), (first, second));
+            Assert.Equal(balance + 12, PlayData.instance.gemBalance);
+        }
+
+        [Fact]
+        public void AScorePulseCutShortByTheGameOverLeavesTheScoreAtRestAndPulsesAgainOnTheSecondChance()
+        {
+            LoadGameScene();
+            AdsCenter.Init(success => { });
+            var levelInfo = Find<LevelInfoController>();
+            SceneKit.Set(levelInfo, "scoreTextEndScale", new Vector3(1.5f, 1.5f, 1f));
+            var score = ((UnityEngine.UI.Text)SceneKit.Get(levelInfo, "scoreText")).transform;
+            Tap();
+
+            SessionStats.instance.IncreaseScore(5);
+            Find<PlayerHealth>().Die();
+            Engine.Run(1.2f);
+            Assert.False(levelInfo.gameObject.activeSelf);
+            Assert.True(score.localScale == Vector3.one);
+
+            Find<ResurrectController>().OnSurrectButtonClick();
+            Engine.Run(2f);
+            SessionStats.instance.IncreaseScore(5);
+            Engine.Run(0.5f);
+            Assert.True(score.localScale.x > 1.1f);
+        }
+
+        [Fact]
+        public void TheSecondChanceCountdownRunningOutLeavesOnce()
+        {
+            LoadGameScene();
+            Tap();
+            Find<PlayerHealth>().Die();
+            Engine.Run(2f);
+            var resurrect = Find<ResurrectController>().GetComponent<BaseAnimationController>();
+            Assert.True(resurrect.gameObject.activeSelf);
+            int outs = 0;
+            resurrect.outStartAction += () => outs++;
+
+            Engine.Run(8f);
+
+            Assert.Equal(1, outs);
+            Assert.False(resurrect.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AShakeDuringAShakeTakesOverAndTheCameraComesBackToRest()
+        {
+            LoadGameScene();
+            Engine.Run(1f);
+            var shake = ShakeCamera.instance;
+            Vector3 rest = shake.transform.position;
+
+            shake.Play(new Vector3(0.5f, 0.5f, 0f), 1f);
+            Engine.Run(0.5f);
+            shake.Play(new Vector3(0.5f, 0.5f, 0f), 1f);
+            Engine.Run(0.7f);
+            Assert.True(shake.IsPlaying());
+            Engine.Run(0.5f);
+
+            Assert.False(shake.IsPlaying());
+            Assert.True(shake.transform.position == rest);
         }
     }
 }

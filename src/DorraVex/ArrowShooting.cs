@@ -57,8 +57,9 @@ namespace DorraVex
             // Spreads the volleys over the effect, e.g. 3 s / 3 volleys = 1 s apart.
             _fireInterval = duration / _fireTimes;
 
-            // E.g. 30 degrees and 3 bullets: (180 - 60) / 3 = 40 degrees between bullets.
-            _rotateAngle = (180 - _initialAngle * 2) / _bulletsFireAtATime;
+            // E.g. 30 degrees and 3 bullets: (180 - 60) / 2 = 60 degrees between bullets, so the
+            // last one flies at 180 - 30; a single bullet flies at _initialAngle.
+            _rotateAngle = (180 - _initialAngle * 2) / Mathf.Max(1, _bulletsFireAtATime - 1);
 
             // The first volley fires on the next frame after the effect starts.
             _fireTimer = Time.time;

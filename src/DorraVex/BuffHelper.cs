@@ -15,6 +15,7 @@ namespace DorraVex
     {
         public Type type;
         public object parameter;
+        public bool excludeBoss;
     }
 
     public class BuffHelper : PersistentSingleton<BuffHelper>
@@ -94,7 +95,7 @@ namespace DorraVex
 
         public EnemiesBuffInfo AttachToEnemies<T>(object parameter, bool excludeBoss = false) where T : BaseBuff
         {
-            EnemiesBuffInfo info = new EnemiesBuffInfo { type = typeof(T), parameter = parameter };
+            EnemiesBuffInfo info = new EnemiesBuffInfo { type = typeof(T), parameter = parameter, excludeBoss = excludeBoss };
             _enemiesBuffInfos.Add(info);
 
             for (int i = 0; i < aliveEnemies.Items.Count; i++)
@@ -125,6 +126,8 @@ namespace DorraVex
         {
             foreach (var item in _enemiesBuffInfos)
             {
+                if (item.excludeBoss && enemy.GetComponent<BossMovement>() != null)
+                    continue;
                 AttachByType(item.type, enemy, item.parameter);
             }
         }

@@ -18,8 +18,6 @@ namespace DorraVex
         [SerializeField] private GoEaseType _easeType = GoEaseType.BackInOut;
         [SerializeField] private float delay = 2f;
 
-        private List<GameObject> _list = new List<GameObject>();
-
         private Vector3 _targetPosition;
         private Vector3 _centerPosition;
         private System.Action _onComplete;
@@ -42,6 +40,9 @@ namespace DorraVex
             }
 
             var completed = 0;
+            // Each run keeps its own gems and callback, so a run that ends first leaves a later
+            // one alone.
+            var gems = new List<GameObject>();
             // Converts the gem icon's screen point to a world point at the burst's depth.
             _targetPosition = Camera.main.ScreenToWorldPoint(GemBar.instance.GetGemIcon().position);
             _targetPosition.z = _centerPosition.z;
@@ -58,7 +59,7 @@ namespace DorraVex
                 var newY = Mathf.Sin(startRadian) * _radius + _centerPosition.y + offset;
                 startRadian += radianPerCount;
                 var gem = Instantiate(_prefab, _centerPosition, Quaternion.identity);
-                _list.Add(gem);
+                gems.Add(gem);
                 Go.to(gem.transform, _duration1, new GoTweenConfig()
                     .position(new Vector3(newX, newY, _centerPosition.z))
                     .setEaseType(_easeType)
@@ -74,37 +75,37 @@ namespace DorraVex
                                 // lands.
                                 if (completed == count)
                                 {
-                                    ClearGems();
+                                    ClearGems(gems);
                                     PlayData.instance.gemBalance += value;
                                     PlayData.instance.Save();
                                     GemBar.instance.CollectGem(value);
-                                    WaitToInvokeCallback();
+                                    WaitToInvokeCallback(onComplete);
                                 }
                             }));
                     }));
             }
         }
 
-        private void ClearGems()
+        private void ClearGems(List<GameObject> gems)
         {
-            foreach (var obj in _list)
+            foreach (var obj in gems)
             {
                 Destroy(obj);
             }
 
-            _list.Clear();
+            gems.Clear();
         }
 
-        private void WaitToInvokeCallback()
+        private void WaitToInvokeCallback(System.Action onComplete)
         {
-            StartCoroutine(WaitToCompleted());
+            StartCoroutine(WaitToCompleted(onComplete));
         }
 
-        private IEnumerator WaitToCompleted()
+        private IEnumerator WaitToCompleted(System.Action onComplete)
         {
             // The callback waits this delay after the gems are credited.
             yield return new WaitForSeconds(delay);
-            InvokeCallback();
+            onComplete?.Invoke();
         }
 
         private void InvokeCallback()

@@ -98,8 +98,8 @@ namespace DorraVex
                 _isSleeping = true;
 
                 _velocityBeforeSleep = _rigidbody.velocity;
-                // The stored velocity has the multiplier removed, so on resume an enemy returns
-                // without the fury boost.
+                // The stored velocity has the multiplier removed; Resume applies the multiplier in
+                // force then, so fury or a slow-down set or ended meanwhile still counts.
                 _velocityBeforeSleep /= GetVelocityMultipler();
 
                 _rigidbody.Sleep();
@@ -115,7 +115,7 @@ namespace DorraVex
 
                 _rigidbody.isKinematic = false;
                 _rigidbody.WakeUp();
-                _rigidbody.velocity = _velocityBeforeSleep;
+                _rigidbody.velocity = _velocityBeforeSleep * GetVelocityMultipler();
             }
         }
 

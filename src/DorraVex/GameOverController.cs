@@ -92,7 +92,7 @@ namespace DorraVex
             _currentLevelText.text = string.Format(
                 "{0}", PlayData.instance.currentLevel);
 
-            _levelProgress.value = SessionStats.instance.currentLevel.progressLeft;
+            _levelProgress.value = 1f - SessionStats.instance.currentLevel.progressLeft;
             _levelProgressText.text = string.Format(
                 "{0}%", Mathf.CeilToInt(_levelProgress.value * 100));
 

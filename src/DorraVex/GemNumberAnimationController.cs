@@ -35,6 +35,7 @@ namespace DorraVex
         private RectTransform _rootRect;
 
         private GoTween _tween1;
+        private GoTween _moveTween;
 
         /// <summary>
         /// override
@@ -49,6 +50,11 @@ namespace DorraVex
                 _number = root.GetComponentInChildren<Text>();
                 _rootRect = root.GetComponent<RectTransform>();
             }
+
+            // A Play while the label still rises first finishes that run, which stops its tweens,
+            // so each run owns the label alone.
+            if (_moveTween != null)
+                _moveTween.complete();
 
             AlignObjectWithGem(_animationRoot);
 
@@ -67,10 +73,11 @@ namespace DorraVex
             // Rise distance is speed times duration: 100 * 2 gives 200 units up.
             pos.y += _moveSpeed * _moveDuration;
             _animationRoot.gameObject.SetActive(true);
-            Go.to(_rootRect, _moveDuration, new GoTweenConfig()
+            _moveTween = Go.to(_rootRect, _moveDuration, new GoTweenConfig()
                 .anchoredPosition(pos)
                 .onComplete(delegate (AbstractGoTween abs)
                 {
+                    _moveTween = null;
                     // Both looping tweens must be destroyed here, since with unlimited iterations
                     // they never end on their own.
                     if (_tween1 != null)

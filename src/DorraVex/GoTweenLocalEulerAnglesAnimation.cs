@@ -40,9 +40,9 @@ namespace DorraVex
                     .setDelay(delay)
                     .onComplete(onComplete =>
                     {
-                        // Sets the exact target angles on completion in case the tween ended
-                        // slightly short.
-                        transform.localEulerAngles = to;
+                        // Sets the exact end angles on completion in case the tween ended slightly
+                        // short: an even ping-pong count ends back at the original rotation.
+                        transform.localEulerAngles = loopType == GoLoopType.PingPong && loop % 2 == 0 ? _originalEulerAngles : to;
                         if (onCompleteEvent != null) onCompleteEvent.Invoke();
                     }));
         }

@@ -59,6 +59,7 @@ namespace DorraVex
         private UnityEngine.Events.UnityEvent fireDisableEvent;
 
         private GoTween _scoreTween;
+        private Vector3 _scoreTextScale;
         private bool _firstTimeIgnoreScale = false;
         private GameObject _firework;
 
@@ -134,8 +135,13 @@ namespace DorraVex
             bossAppearAnimCtrler.onBossUIAppear -= OnFireDisable;
             bossAppearAnimCtrler.onBossUIDisappear -= OnFireEnable;
 
+            // A pulse cut short leaves the text at its resting size and lets the next one start.
             if (_scoreTween != null)
+            {
                 _scoreTween.destroy();
+                _scoreTween = null;
+                scoreText.rectTransform.localScale = _scoreTextScale;
+            }
         }
 
         public void OnPause()
@@ -233,6 +239,7 @@ namespace DorraVex
             levelProgress.value = 1 - progress;
             currentLevelProgressText.text = string.Format(
             "{0}%", Mathf.CeilToInt(levelProgress.value * 100));
+            UpdateProgressColor(levelProgress.value);
 
         }
 
@@ -273,14 +280,14 @@ namespace DorraVex
                 return;
             }
             // The start scale is taken when the pulse begins, so it returns to this size.
-            Vector3 originalScale = trans.localScale;
+            _scoreTextScale = trans.localScale;
 
             _scoreTween = Go.to(trans, scaleScoreTextDuration, new GoTweenConfig()
                 .scale(scoreTextEndScale)
                 .onComplete(delegate (AbstractGoTween onComplete)
                 {
                     _scoreTween = Go.to(trans, scaleScoreTextDuration, new GoTweenConfig()
-                        .scale(originalScale)
+                        .scale(_scoreTextScale)
                         .onComplete(delegate (AbstractGoTween onComplete2)
                         {
                             _scoreTween = null;

@@ -137,8 +137,8 @@ namespace DorraVex
             firePower = gameplay.baseFirePower + weaponProfile.firePowerLevel * gameplay.additionalFirePowerPerLevel;
 
             // enemy
-            smallEnemiesKilledCount = 0;
             smallEnemiesNeededCount = CalcEnemiesNeededForLevel(levelNumber);
+            smallEnemiesKilledCount = 0;
             // The strongest enemy value grows with the player's damage per second. For example,
             // scale 2 × power 3 × 4 shots a second gives 24.
             maxEnemyValue = (int)(gameplay.maxEnemyValueScale * firePower * bulletsPerSecond);

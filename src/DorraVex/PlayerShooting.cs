@@ -106,6 +106,10 @@ namespace DorraVex
 
         protected virtual void OnDisable()
         {
+            if (_firing)
+            {
+                AudioController.instance.StopFireAudio();
+            }
             _firing = false;
             if (_flash)
             {

@@ -65,7 +65,8 @@ namespace DorraVex
 
         void OnValueChanged(long value)
         {
-            if (value <= _nextChangeBackgroundValue)
+            // One hit may pass several thresholds; each is stepped through up to the last texture.
+            while (value <= _nextChangeBackgroundValue && _backgroundIndex + 1 < backgroundTextures.Length)
             {
                 int newIdx = _backgroundIndex + 1;
                 if (newIdx < backgroundTextures.Length)

@@ -75,6 +75,8 @@ namespace DorraVex {
                     StartPrizeAnimation ();
                     AdsHistory.instance.videoAdsTotal++;
                     AdsHistory.instance.Save ();
+                } else {
+                    _state = State_E.Wait;
                 }
             });
         }

@@ -90,6 +90,7 @@ namespace DorraVex {
             _runTime += Time.deltaTime;
 
             if (_runTime >= _duration) {
+                _state = State.End;
                 GetComponent<BaseAnimationController> ().Out (_gameOverPanel);
             }
 

@@ -49,8 +49,9 @@ namespace DorraVex
 
         public void Play(Vector3 shakeMagnitude, float duration)
         {
-            // Starting a new shake replaces the tween reference but does not stop a shake already
-            // running.
+            // A shake already running is finished first, which puts the camera back, so the new
+            // one starts from the rest position and only it moves the camera.
+            Stop();
             _shakeTween = Go.to(_camera, duration, new GoTweenConfig()
                 .shake(shakeMagnitude, GoShakeType.Position, 1, false)
                 .onComplete(onComplete2 =>

@@ -143,8 +143,9 @@ public class StoreController : MonoBehaviour {
 		_tabBgImage.sprite = _tabCharacterSprite;
 		_themePanel.SetActive(false);
 		_characterPanel.SetActive(true);
-		// Tiles are built once per opening. Later tab switches only toggle the panels.
+		// Tiles are built once per opening. Later tab switches only toggle the panels and the count.
 		if (_characterItems.Count > 0) {
+			SetUnlockCount(CharacterProfile.instance.GetUnlockedCount(), UnitySingleton<CharacterDatabase>.instance.GetAllCharacters().Length);
 			return;
 		}
 
@@ -171,6 +172,7 @@ public class StoreController : MonoBehaviour {
 		_themePanel.SetActive(true);
 		_characterPanel.SetActive(false);
 		if (_themeItems.Count > 0) {
+			SetUnlockCount(ThemeProfile.instance.GetUnlockedCount(), UnitySingleton<ThemeDatabase>.instance.GetAllThemes().Length);
 			return;
 		}
 

@@ -53,17 +53,17 @@ namespace DorraVex
         {
             if (value > LongQuintillion)
             {
-                return $"{value / DecimalQuintillion:0.00}b";
+                return $"{value / DecimalQuintillion:0.00}qi";
             }
 
             if (value > LongQuadrillion)
             {
-                return $"{value / DecimalQuadrillion:0.00}m";
+                return $"{value / DecimalQuadrillion:0.00}qa";
             }
 
             if (value > LongTrillion)
             {
-                return $"{value / DecimalTrillion:0.00}k";
+                return $"{value / DecimalTrillion:0.00}t";
             }
 
             if (value > LongBillion)

@@ -127,6 +127,8 @@ public class UnlockSuccessController : MonoBehaviour {
 		if (_timer >= Time.time) {
 			return;
 		}
+		// The popup's own wait ends here, so it cannot hide the next popup later.
+		StopAllCoroutines();
 
 		// The callback clears itself so it runs once. It then shows the next queued unlock, or
 		// saves both profiles when the queue is empty.

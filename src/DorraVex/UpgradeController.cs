@@ -433,9 +433,9 @@ namespace DorraVex
             {
                 fireRateButton.gameObject.SetActive(true);
                 fireRateAdsButton.gameObject.SetActive(false);
-                // Only a completed reward video grants the upgrade; no gems are spent and
-                // CheckButtonStates is not rerun.
-                if (ad.result == Fancy.Ads.AdResult.Finished)
+                // Only a completed reward video grants the upgrade, and only below the cap that
+                // UpgradeFireRate keeps; no gems are spent and CheckButtonStates is not rerun.
+                if (ad.result == Fancy.Ads.AdResult.Finished && WeaponProfile.instance.fireRateLevel < Gameplay.current.maxFireRateLevel)
                 {
                     ++WeaponProfile.instance.fireRateLevel;
                     WeaponProfile.instance.Save();
