@@ -29,6 +29,8 @@ namespace Fancy.Ads.ThirdParty
 
             _androidNative = new VivoAndroidNative();
             _androidNative.Init(_adsServiceInfo.GetAppId(), Application.productName);
+            if (onComplete != null)
+                onComplete(true);
         }
 
         public AbstractAd ReqeustAd(AdType adType)

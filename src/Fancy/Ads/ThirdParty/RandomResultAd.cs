@@ -70,10 +70,10 @@ namespace Fancy.Ads.ThirdParty
 
             public void EnqueueAd(RandomResultAd ad)
             {
-                // Adding an ad that is already waiting resets its one shared timer and inserts it
-                // again, so it reports once for each entry.
+                // Adding an ad that is already waiting only resets its timer, so it reports once.
                 ad.lifeTime = AdDefaultLifeTime;
-                _runningList.Insert(0, ad);
+                if (!_runningList.Contains(ad))
+                    _runningList.Insert(0, ad);
             }
 
             void Update()

@@ -66,8 +66,11 @@ namespace Fancy.Android.ThirdParty
             AndroidJavaClass toast = new AndroidJavaClass("android.widget.Toast");
             string message = "再按一次退出" + Application.productName;
 
-            // 显示Toast
-            toast.CallStatic<AndroidJavaObject>("makeText", context, message, toast.GetStatic<int>("LENGTH_SHORT")).Call("show");
+            // 显示Toast: the Unity thread has no looper, so it is made and shown on the UI thread.
+            currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
+            {
+                toast.CallStatic<AndroidJavaObject>("makeText", context, message, toast.GetStatic<int>("LENGTH_SHORT")).Call("show");
+            }));
         }
 
         IEnumerator WaitForAndroidToastDisappear()

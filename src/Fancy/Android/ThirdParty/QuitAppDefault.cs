@@ -70,8 +70,12 @@ namespace Fancy.Android.ThirdParty
             AndroidJavaObject context = currentActivity.Call<AndroidJavaObject>("getApplicationContext");//获取上下文
             AndroidJavaClass toast = new AndroidJavaClass("android.widget.Toast");
             String text = "再按一次退出" + Application.productName;
-            AndroidJavaObject toastObject = toast.CallStatic<AndroidJavaObject>("makeText", context, text, toast.GetStatic<int>("LENGTH_SHORT"));
-            toastObject.Call("show");
+            // The Unity thread has no looper, so the toast is made and shown on the UI thread.
+            currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
+            {
+                AndroidJavaObject toastObject = toast.CallStatic<AndroidJavaObject>("makeText", context, text, toast.GetStatic<int>("LENGTH_SHORT"));
+                toastObject.Call("show");
+            }));
         }
 
         IEnumerator WaitForAndroidToastDisappear()

@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Fancy.Ads.ThirdParty.KuaiXiao
 {
     /// <summary>
-    /// Interaction ad with a 600x600 slot. After a successful load it is shown, but no show or
-    /// dismiss event ever reports a result, so the handler only fires on load failure.
+    /// Interaction ad with a 600x600 slot. After a successful load it is shown; its dismissal
+    /// reports Finished, and a load failure reports Failed.
     /// </summary>
     public class KXInteractionAd : KXBaseAd
     {
@@ -38,6 +38,7 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
 
         protected override void ShowNative()
         {
+            _ttAdObject.Call("setAdInteractionListener", new UserInteractionListener(this));
             _ttAdObject.Call("showInteractionAd", _androidNative.activity);
         }
         
@@ -68,7 +69,7 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
         }
         
         /// <summary>
-        /// This listener is never attached to the ad, and its constructor leaves the field unset.
+        /// Attached before the ad shows; the dismissal ends the ad.
         /// </summary>
         private class UserInteractionListener : AndroidJavaProxy
         {
@@ -77,6 +78,7 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             public UserInteractionListener(KXInteractionAd interactionAd) : base(
                 "com.bytedance.sdk.openadsdk.TTInteractionAd$AdInteractionListener")
             {
+                _interactionAd = interactionAd;
             }
             
             // void onAdClicked();
@@ -92,6 +94,7 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             // void onAdDismiss();
             void onAdDismiss()
             {
+                HandleNativeResult(_interactionAd, AdResult.Finished);
             }
         }
     }

@@ -82,12 +82,13 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
         }
 
         /// <summary>
-        /// Finished comes only from onRewardVerify, even if rewardVerify is false; onVideoError and
-        /// onAdClose report nothing, so a playback failure may never call the handler.
+        /// Finished comes only from a verified reward; a refused reward or a video error reports
+        /// Failed, and a close with nothing reported yet reports Skipped, so each show reports once.
         /// </summary>
         private class UserInteractionListener : AndroidJavaProxy
         {
             private KXRewardVideoAd _rewardVideoAd;
+            private bool _reported;
 
             public UserInteractionListener(KXRewardVideoAd rewardVideoAd) : base(
                 "com.bytedance.sdk.openadsdk.TTRewardVideoAd$RewardAdInteractionListener")
@@ -108,6 +109,8 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             // void onAdClose();
             private void onAdClose()
             {
+                if (!_reported)
+                    HandleNativeResult(_rewardVideoAd, AdResult.Skipped);
             }
 
             // void onVideoComplete();
@@ -118,19 +121,22 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             // void onVideoError();
             private void onVideoError()
             {
+                _reported = true;
+                HandleNativeResult(_rewardVideoAd, AdResult.Failed);
             }
 
             // void onRewardVerify(boolean rewardVerify, int rewardAmount, String rewardName);
             private void onRewardVerify(bool rewardVerify, int rewardAmount, string rewardName)
             {
-                // The verify flag, amount and name are ignored; any verify callback counts as
-                // Finished.
-                HandleNativeResult(_rewardVideoAd, AdResult.Finished);
+                // Only a verified reward counts as Finished; the amount and name are ignored.
+                _reported = true;
+                HandleNativeResult(_rewardVideoAd, rewardVerify ? AdResult.Finished : AdResult.Failed);
             }
 
             // void onSkippedVideo();
             private void onSkippedVideo()
             {
+                _reported = true;
                 HandleNativeResult(_rewardVideoAd, AdResult.Skipped);
             }
         }

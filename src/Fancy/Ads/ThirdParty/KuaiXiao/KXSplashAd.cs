@@ -71,8 +71,8 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
         }
 
         /// <summary>
-        /// Hides the overlay (8 is View.GONE) but leaves it attached; each Show adds another
-        /// layout.
+        /// Hides the overlay (8 is View.GONE) and takes it off the content view, so the layouts
+        /// that each Show adds do not pile up.
         /// </summary>
         public override void Hide()
         {
@@ -81,6 +81,8 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
                 if (_relativeLayout != null)
                 {
                     _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call<AndroidJavaObject>("getParent").Call("removeView", _relativeLayout);
+                    _relativeLayout = null;
                 }
             });
             

@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Fancy.Ads.ThirdParty.MeiZu
 {
     /// <summary>
-    /// Meizu full-screen video. Loading happens once at creation, and playback follows the ready
-    /// callback.
+    /// Meizu full-screen video. The SDK wrapper is created once and each Show loads a video;
+    /// playback follows the ready callback.
     /// </summary>
     public class MZFullScreenVideoAd : MZBaseAd
     {
@@ -27,13 +27,11 @@ namespace Fancy.Ads.ThirdParty.MeiZu
             {
                 if (_sqFeedVideo == null)
                 {
-                    // The class name is given without a package, and JNI resolves it exactly as
-                    // written.
-                    _sqFeedVideo = new AndroidJavaObject("SQFeedVideo", _androidNative.activity, _adId, new FeedVideoListener(this));
-                    // Loading is requested only when the wrapper is first created. Later Load
-                    // calls do nothing, so a played ad is not refetched here.
-                    _sqFeedVideo.Call("loadAD");
+                    // JNI resolves the class name exactly as written, so it carries its package.
+                    _sqFeedVideo = new AndroidJavaObject("com.shenqi.sqsdk.SQFeedVideo", _androidNative.activity, _adId, new FeedVideoListener(this));
                 }
+                // Every Load asks for a new video, since a played one is used up.
+                _sqFeedVideo.Call("loadAD");
 
             };
 
@@ -45,11 +43,17 @@ namespace Fancy.Ads.ThirdParty.MeiZu
 
 
         /// <summary>
-        /// Runs on the SDK callback thread, since the base class does not hop threads.
+        /// Reached from the ready callback on an SDK thread, so the play call is posted to the UI
+        /// thread.
         /// </summary>
         protected override void ShowNative()
         {
-            _sqFeedVideo.Call("playVideoAd");
+            AndroidJavaRunnable runnable = () =>
+            {
+                _sqFeedVideo.Call("playVideoAd");
+            };
+
+            _androidNative.RunOnUIThread(runnable);
         }
 
         private class FeedVideoListener : AndroidJavaProxy
@@ -77,12 +81,11 @@ namespace Fancy.Ads.ThirdParty.MeiZu
             }
 
             /// <summary>
-            /// The Java signature passes the loaded ad, but this proxy method takes no argument and
-            /// ignores it.
+            /// The Java signature passes the loaded ad, so the proxy method takes it too.
             /// </summary>
-            private void adLoadIsReady()
+            private void adLoadIsReady(AndroidJavaObject ad)
             {
-                HandleNativeAdOnLoad(_fullScreenVideoAd, null);
+                HandleNativeAdOnLoad(_fullScreenVideoAd, ad);
             }
 
             private void adError(string message)

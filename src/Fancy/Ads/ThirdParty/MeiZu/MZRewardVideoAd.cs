@@ -49,11 +49,17 @@ namespace Fancy.Ads.ThirdParty.MeiZu
 
 
         /// <summary>
-        /// Called from the ready callback without a UI-thread hop, unlike the interstitial.
+        /// Reached from the ready callback on an SDK thread, so, as for the interstitial, the play
+        /// call is posted to the UI thread.
         /// </summary>
         protected override void ShowNative()
         {
-            _sqVideo.Call("playVideoAd", _androidNative.activity);
+            AndroidJavaRunnable runnable = () =>
+            {
+                _sqVideo.Call("playVideoAd", _androidNative.activity);
+            };
+
+            _androidNative.RunOnUIThread(runnable);
         }
 
 

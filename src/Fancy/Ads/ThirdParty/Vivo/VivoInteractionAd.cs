@@ -28,6 +28,11 @@ namespace Fancy.Ads.ThirdParty.Vivo
             // so the SDK sees them in one step.
             AndroidJavaRunnable runnable = () =>
             {
+                if (sqInterstitial == null)
+                {
+                    sqInterstitial = new AndroidJavaObject("com.shenqi.sqsdk.SQInterstitial", _androidNative.activity, _adId, _adId, new InterstitialListener(this));
+                }
+
                 if (sqInterstitial.Call<bool>("isInterstitialAdReady"))
                 {
                     sqInterstitial.Call("showInterstitialAd", _androidNative.activity);

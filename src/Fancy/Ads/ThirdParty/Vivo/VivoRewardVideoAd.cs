@@ -27,6 +27,10 @@ namespace Fancy.Ads.ThirdParty.Vivo
 
             AndroidJavaRunnable runnable = () =>
             {
+                if (_sqVideo == null)
+                {
+                    _sqVideo = new AndroidJavaObject("com.shenqi.sqsdk.SQVideo", _androidNative.activity, _adId, new VideoListener(this));
+                }
                 if (_sqVideo.Call<bool>("isVideoReady"))
                 {
                     _sqVideo.Call("playVideoAd", _androidNative.activity);
@@ -45,12 +49,16 @@ namespace Fancy.Ads.ThirdParty.Vivo
 
 
         /// <summary>
-        /// Unlike the interstitial, this calls the SDK directly on the callback thread instead of
-        /// posting to the UI thread.
+        /// As for the interstitial, the play call is posted to the UI thread.
         /// </summary>
         protected override void ShowNative()
         {
-            _sqVideo.Call("playVideoAd", _androidNative.activity);
+            AndroidJavaRunnable runnable = () =>
+            {
+                _sqVideo.Call("playVideoAd", _androidNative.activity);
+            };
+
+            _androidNative.RunOnUIThread(runnable);
         }
 
 
