@@ -120,6 +120,16 @@ namespace Tests
 
             Game.Save(prefs, new IncomeProfile { lastPayoutTime = DateTime.Now.AddHours(-1).Ticks }, "Income");
             Game.Save(prefs, new WeaponProfile { fireRateLevel = 1 }, "Weapons");
+            using (var tapped = new Game(prefs))
+            {
+                long collected = Number(tapped.Screen(), "gemEarnedText");
+                tapped.Do("click GemEarnedButton", "click GemEarnedButton", "wait 5");
+                balance += collected;
+                Assert.Equal(balance, tapped.Saved<PlayData>("PlayData").gemBalance);
+                tapped.Quit();
+            }
+
+            Game.Save(prefs, new IncomeProfile { lastPayoutTime = DateTime.Now.AddHours(-1).Ticks }, "Income");
             launched = DateTime.Now.Ticks;
             using var game = new Game(prefs);
             long earned = Number(game.Screen(), "gemEarnedText");

@@ -23,6 +23,8 @@ namespace DorraVex {
         /// </summary>
         public static bool payoutCheckNeeded = true;
         private long _gemEarned;
+        // Set by the first payout of a showing, so later taps during the fade-out pay nothing.
+        private bool _done;
         public bool CheckOfflineIncome () {
             if (payoutCheckNeeded) {
                 payoutCheckNeeded = false;
@@ -34,6 +36,7 @@ namespace DorraVex {
             }
         }
         private void OnEnable () {
+            _done = false;
             if (AdsCenter.IsAvailable ()) {
                 _doubleButton.SetActive (true);
             } else {
@@ -42,6 +45,10 @@ namespace DorraVex {
         }
 
         public void onGemEarnedButtonClick () {
+            if (_done) {
+                return;
+            }
+            _done = true;
             FadeOut ();
             UnitySingleton<AudioController>.instance.PlayAudio (_collectAudioClip);
             _collectGemAnimation.Play (_gemEarned, null, 6);
@@ -53,6 +60,10 @@ namespace DorraVex {
             AdsCenter.ShowAd (AdType.RewardVideo, delegate (AbstractAd ad) {
                 AdResult result = ad.result;
                 if (result == AdResult.Finished) {
+                    if (_done) {
+                        return;
+                    }
+                    _done = true;
                     // Doubles in place, so 150 becomes 300 and the collect animation receives the
                     // doubled amount.
                     _gemEarned += _gemEarned;
