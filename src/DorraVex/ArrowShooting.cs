@@ -52,7 +52,7 @@ namespace DorraVex
 
             // Assumes _bulletsFireAtATime is above zero. E.g. 10 bullets, 3 per volley: 3 volleys,
             // at least 1.
-            _fireTimes = Mathf.Max(1, (int)(_bulletsTotal / _bulletsFireAtATime));
+            _fireTimes = Mathf.Max(1, _bulletsTotal / _bulletsFireAtATime);
 
             // Spreads the volleys over the effect, e.g. 3 s / 3 volleys = 1 s apart.
             _fireInterval = duration / _fireTimes;
