@@ -125,7 +125,7 @@ namespace DorraVex
 
                 bullet.SetActive(true);
 
-                float angleRad = 0.017453292f * angle;
+                float angleRad = Mathf.Deg2Rad * angle;
                 float rx = Mathf.Sin(angleRad) * _speed;
                 float ry = Mathf.Cos(angleRad) * _speed;
 
