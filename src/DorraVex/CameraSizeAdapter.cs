@@ -17,8 +17,7 @@ namespace DorraVex
         {
             // Keeps the visible width the same as at 16:9. For example, a 9:19.5 screen gives 8 ×
             // 9/16 × 19.5/9 = 9.75.
-            float tmp = orthSizeFor16_9 / 16 * 9 / Screen.width * Screen.height;
-            GetComponent<Camera>().orthographicSize = tmp;
+            GetComponent<Camera>().orthographicSize = orthSizeFor16_9 / 16 * 9 / Screen.width * Screen.height;
         }
     }
 }
