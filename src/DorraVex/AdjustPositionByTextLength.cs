@@ -30,13 +30,11 @@ namespace DorraVex
 
         public void UpdateText(string text)
         {
-            var message = text;
-
             // Both texts are measured with the reference text's font settings, so the pixel
             // difference compares like with like.
             var referenceTotalLength = _referenceSource.text.CalculateTextLength(_referenceSource.font,
                 _referenceSource.fontSize, _referenceSource.fontStyle);
-            var messageTotalLength = message.CalculateTextLength(_referenceSource.font, _referenceSource.fontSize,
+            var messageTotalLength = text.CalculateTextLength(_referenceSource.font, _referenceSource.fontSize,
                 _referenceSource.fontStyle);
 
             if (referenceTotalLength != messageTotalLength)
@@ -47,7 +45,7 @@ namespace DorraVex
             }
 
             // The new text becomes the reference for the next change, keeping shifts incremental.
-            _referenceSource.text = message;
+            _referenceSource.text = text;
         }
 
         private void UpdateWidth(int diffLength)
