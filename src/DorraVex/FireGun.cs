@@ -184,7 +184,7 @@ namespace DorraVex
 
         private void InstantiateFire(EnemyController enemy)
         {
-            bool physicsStatus = (enemy is BossController);
+            bool isBoss = (enemy is BossController);
 
             // The fireball is parented to the enemy so it follows it, and it is destroyed after
             // the effect duration.
@@ -193,7 +193,7 @@ namespace DorraVex
             foreach (ParticleSystem partiSystem in fireBall.GetComponentsInChildren<ParticleSystem>())
             {
                 var main = partiSystem.main;
-                if (physicsStatus)
+                if (isBoss)
                 {
                     main.startSizeMultiplier *= _bossFireBallMultipler;
                 }
