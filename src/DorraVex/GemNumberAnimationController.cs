@@ -34,7 +34,7 @@ namespace DorraVex
         private Text _number;
         private RectTransform _rootRect;
 
-        private GoTween _tween1;
+        private GoTween _colorTween;
         private GoTween _moveTween;
 
         /// <summary>
@@ -80,8 +80,8 @@ namespace DorraVex
                     _moveTween = null;
                     // Both looping tweens must be destroyed here, since with unlimited iterations
                     // they never end on their own.
-                    if (_tween1 != null)
-                        _tween1.destroy();
+                    if (_colorTween != null)
+                        _colorTween.destroy();
                     tween.destroy();
                     _animationRoot.gameObject.SetActive(false);
                 }));
@@ -89,7 +89,7 @@ namespace DorraVex
 
         private void StartTweenColor()
         {
-            _tween1 = Go.to(_number, _changeColorDuration, new GoTweenConfig()
+            _colorTween = Go.to(_number, _changeColorDuration, new GoTweenConfig()
                 .colorProp("color", _endColor)
                 .setIterations(-1, GoLoopType.PingPong));
         }
