@@ -12,10 +12,10 @@ namespace DorraVex
 
             // Stretches the ground along z to match the world height of this span, relative to a
             // fixed reference height.
-            float f = (rightTopCorner.y - leftBottomCorner.y) / 2.297908f;
+            float heightScale = (rightTopCorner.y - leftBottomCorner.y) / 2.297908f;
 
             Vector3 scale = transform.localScale;
-            scale.z *= f;
+            scale.z *= heightScale;
             transform.localScale = scale;
 
             Vector3 position = transform.position;
