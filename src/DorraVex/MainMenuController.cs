@@ -140,10 +140,10 @@ namespace DorraVex {
             _currentLevelText.text = string.Format (text, currentLevel);
         }
         private void UpdateHighScore () {
-            long num = PlayData.instance.highScore.score;
-            if (num > 0) {
+            long highScore = PlayData.instance.highScore.score;
+            if (highScore > 0) {
                 _highScorePanel.SetActive (true);
-                _highScoreText.text = num.ToString ();
+                _highScoreText.text = highScore.ToString ();
                 // Moves the badge left by the pixel width of the score, so it stays next to the
                 // number whatever its digit count; with a start of -120 and a 60-pixel score it
                 // sits at x = -180.
