@@ -86,12 +86,12 @@ namespace DorraVex
         {
             long gemBalance = PlayData.instance.gemBalance;
             long fireRatePrice = PriceUtil.CalculateFireRatePrice();
-            long firePatePrice = PriceUtil.CalculateFirePowerPrice();
+            long firePowerPrice = PriceUtil.CalculateFirePowerPrice();
             long gemPrice = PriceUtil.CalculateGemPrice();
             long pigPrice = PriceUtil.CalculateOfflineIncomePrice();
             long petPrice1 = PriceUtil.CalculatePetPrice1(PetProfile.instance.activePetId);
             long petPrice2 = PriceUtil.CalculatePetPrice2(PetProfile.instance.activePetId);
-            bool fireRate = (gemBalance >= fireRatePrice && WeaponProfile.instance.fireRateLevel < Gameplay.current.maxFireRateLevel) || !(gemBalance < firePatePrice);
+            bool fireRate = (gemBalance >= fireRatePrice && WeaponProfile.instance.fireRateLevel < Gameplay.current.maxFireRateLevel) || !(gemBalance < firePowerPrice);
             bool pet = (gemBalance >= petPrice1) || !(gemBalance < petPrice2);
             bool gem = (gemBalance >= gemPrice) || !(gemBalance < pigPrice);
 
