@@ -103,7 +103,7 @@ namespace DorraVex
             _levelGemText.text = levelGemStr;
             // The doubled label is worked out up front so it matches what a successful rewarded
             // video pays, e.g. 1,250 gems shows 2,500.
-            _doubleLevelGemText.text = ((long)(levelGemVal * 2)).ToBriefNumber();
+            _doubleLevelGemText.text = (levelGemVal * 2).ToBriefNumber();
 
             _crownPanel.SetActive(false);
 

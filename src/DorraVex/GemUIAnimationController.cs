@@ -29,7 +29,7 @@ namespace DorraVex
 
         protected GameObject CreateUIObject(GameObject prefab)
         {
-            return Instantiate(prefab, s_parentUI) as GameObject;
+            return Instantiate(prefab, s_parentUI);
         }
 
         protected void AlignObjectWithGem(Transform targetObject)

@@ -297,7 +297,7 @@ namespace DorraVex
 
         private void showFirework()
         {
-            _firework = Instantiate(fireworkVfxPrefab) as GameObject;
+            _firework = Instantiate(fireworkVfxPrefab);
         }
 
         private void OnFireEnable()
