@@ -89,13 +89,13 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
                 AndroidJavaObject content = activity.Call<AndroidJavaObject>("findViewById", contentResId);
                 //下面三行代码可以让广告适配你当前的UI 这样的话 接口返回什么广告size ，bannerView 都会自适配广告的宽高
                 _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
-                AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", AndroidConstants.MATCH_PARENT, AndroidConstants.MATCH_PARENT);
                 content.Call("addView", _relativeLayout, layoutParams);
                 // Width is the full Unity screen width. The height keeps the 1080:169 ratio;
                 // integer division truncates, so 169*1000/1080 gives 156.
                 AndroidJavaObject bannerLayoutParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", Screen.width, BannerHeight * Screen.width / BannerWidth);
                 // 12 is ALIGN_PARENT_BOTTOM, which keeps the banner at the screen bottom.
-                bannerLayoutParams.Call("addRule", 12);
+                bannerLayoutParams.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
                 _relativeLayout.Call("addView", bannerView, bannerLayoutParams);
             }
 
@@ -111,7 +111,7 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             {
                 AndroidJavaRunnable runnable = () =>
                 {
-                    _relativeLayout.Call("setVisibility", 0);
+                    _relativeLayout.Call("setVisibility", AndroidConstants.VIEW_VISIBLE);
                 };
 
                 _androidNative.RunOnUIThread(runnable);
@@ -128,7 +128,7 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             {
                 AndroidJavaRunnable runnable = () =>
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", AndroidConstants.VIEW_GONE);
                 };
                 _androidNative.RunOnUIThread(runnable);
             }

@@ -57,12 +57,12 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             AndroidJavaObject contentView = activity.Call<AndroidJavaObject>("findViewById", id);
             _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
             // -1 is MATCH_PARENT for both sizes, so the overlay fills the content area.
-            var contentParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+            var contentParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", AndroidConstants.MATCH_PARENT, AndroidConstants.MATCH_PARENT);
             
             contentView.Call("addView", _relativeLayout, contentParams);
-            var splashParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -1);
+            var splashParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", AndroidConstants.MATCH_PARENT, AndroidConstants.MATCH_PARENT);
             // Rule 13 is RelativeLayout.CENTER_IN_PARENT, which centres the splash view.
-            splashParams.Call("addRule", 13);
+            splashParams.Call("addRule", AndroidConstants.CENTER_IN_PARENT);
             _relativeLayout.Call("addView", adView, splashParams);
 
             // The listener is set after the view is added; skip and time-over are what report the
@@ -80,7 +80,7 @@ namespace Fancy.Ads.ThirdParty.KuaiXiao
             {
                 if (_relativeLayout != null)
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", AndroidConstants.VIEW_GONE);
                     _relativeLayout.Call<AndroidJavaObject>("getParent").Call("removeView", _relativeLayout);
                     _relativeLayout = null;
                 }

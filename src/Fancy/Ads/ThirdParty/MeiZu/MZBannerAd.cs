@@ -48,16 +48,16 @@ namespace Fancy.Ads.ThirdParty.MeiZu
                     AndroidJavaObject content = activity.Call<AndroidJavaObject>("findViewById", contentResId);
 
                     _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", activity);
-                    AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                    AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", AndroidConstants.MATCH_PARENT, AndroidConstants.MATCH_PARENT);
                     content.Call("addView", _relativeLayout, layoutParams);
 
                     _frameLayout = new AndroidJavaObject("android.widget.FrameLayout", activity);
                     // Full width (-1) and WRAP_CONTENT height (-2), so the banner takes its own
                     // height.
-                    AndroidJavaObject frameLayoutParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -2);
+                    AndroidJavaObject frameLayoutParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", AndroidConstants.MATCH_PARENT, AndroidConstants.WRAP_CONTENT);
                     // 12 is RelativeLayout.ALIGN_PARENT_BOTTOM, which pins the banner to the
                     // bottom of the screen.
-                    frameLayoutParams.Call("addRule", 12);
+                    frameLayoutParams.Call("addRule", AndroidConstants.ALIGN_PARENT_BOTTOM);
                     _relativeLayout.Call("addView", _frameLayout, frameLayoutParams);
 
                     // The SDK banner attaches itself to _frameLayout. Its Java object is not kept,
@@ -87,7 +87,7 @@ namespace Fancy.Ads.ThirdParty.MeiZu
                 AndroidJavaRunnable runnable = () =>
                 {
                     // 0 is View.VISIBLE.
-                    _relativeLayout.Call("setVisibility", 0);
+                    _relativeLayout.Call("setVisibility", AndroidConstants.VIEW_VISIBLE);
                 };
 
                 _androidNative.RunOnUIThread(runnable);
@@ -105,7 +105,7 @@ namespace Fancy.Ads.ThirdParty.MeiZu
             {
                 AndroidJavaRunnable runnable = () =>
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", AndroidConstants.VIEW_GONE);
                 };
                 _androidNative.RunOnUIThread(runnable);
             }

@@ -40,12 +40,12 @@ namespace Fancy.Ads.ThirdParty.MeiZu
                     _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", _androidNative.activity);
                     // -1 is MATCH_PARENT, so the overlay covers the whole content view above
                     // Unity.
-                    AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                    AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", AndroidConstants.MATCH_PARENT, AndroidConstants.MATCH_PARENT);
                     content.Call("addView", _relativeLayout, layoutParams);
 
                     //下面这个主要是用来挂在广告的
                     AndroidJavaObject frameLayout = new AndroidJavaObject("android.widget.FrameLayout", _androidNative.activity);
-                    AndroidJavaObject frameLayoutParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -1);
+                    AndroidJavaObject frameLayoutParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", AndroidConstants.MATCH_PARENT, AndroidConstants.MATCH_PARENT);
 
                     _relativeLayout.Call("addView", frameLayout, frameLayoutParams);
 
@@ -70,7 +70,7 @@ namespace Fancy.Ads.ThirdParty.MeiZu
                 if (_relativeLayout != null)
                 {
                     // 8 is View.GONE, which removes the overlay from layout without detaching it.
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", AndroidConstants.VIEW_GONE);
                 }
             };
 

@@ -42,11 +42,11 @@ namespace Fancy.Ads.ThirdParty.Vivo
                     _relativeLayout = new AndroidJavaObject("android.widget.RelativeLayout", _androidNative.activity);
                     // -1 is MATCH_PARENT for both width and height, so the overlay fills the
                     // screen.
-                    AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", -1, -1);
+                    AndroidJavaObject layoutParams = new AndroidJavaObject("android.widget.FrameLayout$LayoutParams", AndroidConstants.MATCH_PARENT, AndroidConstants.MATCH_PARENT);
                     content.Call("addView", _relativeLayout, layoutParams);
 
                     AndroidJavaObject frameLayout = new AndroidJavaObject("android.widget.FrameLayout", _androidNative.activity);
-                    AndroidJavaObject frameLayoutParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", -1, -1);
+                    AndroidJavaObject frameLayoutParams = new AndroidJavaObject("android.widget.RelativeLayout$LayoutParams", AndroidConstants.MATCH_PARENT, AndroidConstants.MATCH_PARENT);
 
                     _relativeLayout.Call("addView", frameLayout, frameLayoutParams);
                 }
@@ -70,7 +70,7 @@ namespace Fancy.Ads.ThirdParty.Vivo
             {
                 if (_relativeLayout != null)
                 {
-                    _relativeLayout.Call("setVisibility", 8);
+                    _relativeLayout.Call("setVisibility", AndroidConstants.VIEW_GONE);
                 }
             };
 
