@@ -24,25 +24,25 @@ namespace DorraVex
             if(distance > 0)
             {
 
-                int flag = 1;
+                int direction = 1;
                 // Movement to the left reverses the turn direction, and a parent facing the other
                 // way (right.z > 0) reverses it again.
                 if(_parent.right.z > 0)
                 {
-                    flag = -1;
+                    direction = -1;
                 }
 
                 if (transform.position.x < _lastPosition.x)
                 {
-                    flag = -1;
+                    direction = -1;
                      if(_parent.right.z > 0)
                     {
-                        flag = 1;
+                        direction = 1;
                     }
                 }               
 
                 _rotateAngle.x = distance * angleSpeed;
-                transform.Rotate(flag * _rotateAngle);
+                transform.Rotate(direction * _rotateAngle);
                 _lastPosition = transform.position;
             }
         }
