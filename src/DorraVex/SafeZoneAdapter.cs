@@ -14,9 +14,9 @@ namespace DorraVex
         public void Adapt()
         {
             // Does nothing when the screen is within 0.01 of the default height-to-width ratio.
-            float f = (float)Screen.height / Screen.width;
-            float f0 = _defaultHeight / _defaultWidth;
-            if (Mathf.Abs(f - f0) > 0.01f)
+            float ratio = (float)Screen.height / Screen.width;
+            float defaultRatio = _defaultHeight / _defaultWidth;
+            if (Mathf.Abs(ratio - defaultRatio) > 0.01f)
             {
                 var center = _cameraCenter.position;
                 for (int i = 0; i < _YAdaptTargets.Length; i++)
@@ -28,10 +28,10 @@ namespace DorraVex
                     // Scales each target's distance from the camera center by the change in aspect
                     // ratio. The distance is measured from its bottom edge, taking the height as
                     // scale.y, so the bottom edge keeps the same share of the screen height.
-                    float a = (pos.y - center.y - scale.y * 0.5f) / f0;
-                    float b = a * f;
+                    float distancePerRatio = (pos.y - center.y - scale.y * 0.5f) / defaultRatio;
+                    float distance = distancePerRatio * ratio;
 
-                    pos.y = center.y + b + scale.y * 0.5f;
+                    pos.y = center.y + distance + scale.y * 0.5f;
                     t.position = pos;
                 }
             }
