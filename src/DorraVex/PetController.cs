@@ -105,7 +105,7 @@ namespace DorraVex
         {
             _currentPetAbility = null;
             PetDefinition petDef = PetDatabase.instance.GetPetDefinitionById(id);
-            GameObject petGo = (GameObject)Instantiate(petDef.prefab, transform, false);
+            GameObject petGo = Instantiate(petDef.prefab, transform, false);
             if (petGo != null)
             {
                 _currentPetAbility = petGo.GetComponent<PetAbility>();

@@ -81,7 +81,7 @@ namespace DorraVex
         {
             // Parents the new model to this object so Reset's local zero puts it at this object's
             // position.
-            _character = (GameObject)Instantiate(characterData.prefab, transform);
+            _character = Instantiate(characterData.prefab, transform);
             if (_character == null)
             {
                 Debug.LogError("Character prefab is null: " + characterData.prefab.name);
