@@ -54,7 +54,7 @@ namespace DorraVex
             Stop();
             _shakeTween = Go.to(_camera, duration, new GoTweenConfig()
                 .shake(shakeMagnitude, GoShakeType.Position, 1, false)
-                .onComplete(onComplete2 =>
+                .onComplete(onComplete =>
                 {
                     ResetShake();
                 }));
