@@ -230,8 +230,8 @@ public class StoreController : MonoBehaviour {
 		i = i + 1;
 		int horizontalCount = 3;
 		int row = i / horizontalCount;
-		int count = i % horizontalCount;
-		Vector2 anchorPostion = new Vector3(xStartPoistion + count * _width, yStartPosition - row * _height);
+		int column = i % horizontalCount;
+		Vector2 anchorPostion = new Vector3(xStartPoistion + column * _width, yStartPosition - row * _height);
 		return anchorPostion;
 	}
 
