@@ -240,7 +240,7 @@ public class StoreController : MonoBehaviour {
 	/// parent without keeping world position, and anchoredPosition is set again.
 	/// </summary>
 	private T CreateOneItem<T> (GameObject item, Vector2 anchorPosition, object data) where T : ProductItem {
-		GameObject go = (GameObject)GameObject.Instantiate(item, anchorPosition, Quaternion.identity);
+		GameObject go = GameObject.Instantiate(item, anchorPosition, Quaternion.identity);
 		go.SetActive(true);
 		RectTransform rt = go.GetComponent<RectTransform>();
 		go.transform.SetParent(item.transform.parent, false);
