@@ -113,12 +113,10 @@ namespace DorraVex
                 _hitedEnemies.RemoveAll(x => x == null);
                 foreach (EnemyMovement hitedMovement in _hitedEnemies)
                 {
-                    // The Component cast makes the Unity transform lookup explicit; each enemy
-                    // moves by the same step as the bar.
-                    Component component = hitedMovement;
-                    position = component.transform.position;
+                    // Each enemy moves by the same step as the bar.
+                    position = hitedMovement.transform.position;
                     position.y += movement;
-                    component.transform.position = position;
+                    hitedMovement.transform.position = position;
                 }
             }
             else
