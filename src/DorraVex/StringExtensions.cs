@@ -27,17 +27,17 @@ namespace DorraVex
         /// </summary>
         public static string ToBriefNumber(this int value)
         {
-            if (value > 1000000000)
+            if (value > LongBillion)
             {
                 return $"{value / DecimalBillion:0.00}b";
             }
 
-            if (value > 1000000)
+            if (value > LongMillion)
             {
                 return $"{value / DecimalMillion:0.00}m";
             }
 
-            if (value > 1000)
+            if (value > LongKilo)
             {
                 return $"{value / DecimalKilo:0.00}k";
             }
