@@ -33,10 +33,10 @@ namespace DorraVex
 
         private void Update()
         {
-            DoAsyncLocalScale();
+            DoSyncLocalScale();
         }
 
-        private void DoAsyncLocalScale()
+        private void DoSyncLocalScale()
         {
             // Rounding to two decimals keeps tiny scale jitter from rewriting the scale; a parent
             // x of 0.9 gives 1.2.
