@@ -21,7 +21,7 @@ namespace DorraVex
         /// <summary>
         /// Level 0 fires 3 bullets per second; level 2 fires 5.
         /// </summary>
-        public int  bulletsPerSecond                { get { return fireRateLevel + 3; } }
+        public int  bulletsPerSecond                { get { return fireRateLevel + Gameplay.MinBulletCount; } }
         /// <summary>
         /// Each power level adds 10 percent, so level 0 gives 100 and level 3 gives 130.
         /// </summary>
