@@ -231,8 +231,7 @@ public class StoreController : MonoBehaviour {
 		int horizontalCount = 3;
 		int row = i / horizontalCount;
 		int column = i % horizontalCount;
-		Vector2 anchorPostion = new Vector3(xStartPoistion + column * _width, yStartPosition - row * _height);
-		return anchorPostion;
+		return new Vector3(xStartPoistion + column * _width, yStartPosition - row * _height);
 	}
 
 	/// <summary>
