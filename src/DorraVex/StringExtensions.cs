@@ -96,9 +96,7 @@ namespace DorraVex
             font.RequestCharactersInTexture(message, fontSize, fontStyle);
             var characterInfo = new CharacterInfo();
 
-            var array = message.ToCharArray();
-
-            foreach (var c in array)
+            foreach (var c in message.ToCharArray())
             {
                 font.GetCharacterInfo(c, out characterInfo, fontSize);
                 totalLength += characterInfo.advance;
