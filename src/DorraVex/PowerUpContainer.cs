@@ -69,12 +69,9 @@ namespace DorraVex
             while (value <= _nextChangeBackgroundValue && _backgroundIndex + 1 < backgroundTextures.Length)
             {
                 int newIdx = _backgroundIndex + 1;
-                if (newIdx < backgroundTextures.Length)
-                {
-                    _backgroundMaterial.mainTexture = backgroundTextures[newIdx];
-                    _backgroundIndex = newIdx;
-                    PrepareNextChange();
-                }
+                _backgroundMaterial.mainTexture = backgroundTextures[newIdx];
+                _backgroundIndex = newIdx;
+                PrepareNextChange();
             }
 
             // _originalValue is at least 5 from spawning, so this division never divides by zero.
