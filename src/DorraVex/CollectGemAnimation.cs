@@ -20,7 +20,6 @@ namespace DorraVex
 
         private Vector3 _targetPosition;
         private Vector3 _centerPosition;
-        private System.Action _onComplete;
 
 
         private void Awake()
@@ -31,11 +30,10 @@ namespace DorraVex
 
         public void Play(long value, System.Action onComplete, int count = 6)
         {
-            _onComplete = onComplete;
             // A zero value skips the animation but still calls back, and nothing is credited.
             if (value == 0)
             {
-                InvokeCallback();
+                onComplete?.Invoke();
                 return;
             }
 
@@ -106,11 +104,6 @@ namespace DorraVex
             // The callback waits this delay after the gems are credited.
             yield return new WaitForSeconds(delay);
             onComplete?.Invoke();
-        }
-
-        private void InvokeCallback()
-        {
-            _onComplete?.Invoke();
         }
     }
 }
